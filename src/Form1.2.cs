@@ -372,10 +372,12 @@ namespace WhichSide
                 return;
             }
 
+            int tempMode = this.placeMode;
             this.placeMode = 0;
             // The puzzle is not saved yet (saveData false), so the user is asked first. SaveData
-            // returning true stops the generation.
+            // returning true stops the generation and gives the puzzle its mode back.
             if (!this.saveData && SaveData()) {
+                this.placeMode = tempMode;
                 return;
             }
 
@@ -709,6 +711,7 @@ namespace WhichSide
             // the other caption finishes it.
             if (this.button[2].Text.Equals("パターン出題(&P)")) {
                 if (this.placeMode >= 0) {
+                    int tempMode = this.placeMode;
                     this.placeMode = 2;
                     bool isSelected = false;
                     int index;
@@ -724,9 +727,11 @@ namespace WhichSide
                         confirmItem = 0;
                         DialogResult result = CustomMessageBox.Show(this, "現在のパズルを利用しますか？", "確認", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                         if (result.Equals(DialogResult.Cancel)) {
+                            this.placeMode = tempMode;
                             return;
                         }
                         if (!saveData && SaveData()) {
+                            this.placeMode = tempMode;
                             return;
                         }
 

@@ -18,7 +18,7 @@ namespace WhichSide {
 		private void ImportData()
 		{
 			// Saving first when there are unsaved changes; if SaveData returns true the import is
-			// abandoned, and placeMode stays at 0 rather than being restored from tempMode.
+			// abandoned, and placeMode is restored from tempMode.
 			SetStatusLabel( 1, "" );
 			// Every path that gives up before the grid is rebuilt sets placeMode back to this
 			// value, so the current mode survives a cancelled or failed load.
@@ -28,7 +28,10 @@ namespace WhichSide {
 			{
 				placeMode = 0;
 				if( SaveData() == true )
+				{
+					placeMode = tempMode;
 					return;
+				}
 			}
 
 			bool error = false;

@@ -277,10 +277,10 @@ namespace WhichSide
                         return;
 
                     string msg = string.Empty;
-                    string sX = "列", sY = "行", sB = "ブロック";
+                    string sX = "行", sY = "列", sB = "ブロック";
                     // Later assignments override earlier ones, so the message lists every unit
                     // that already holds the value; for example a value found in both row and
-                    // block gives "列, ブロック".
+                    // block gives "行, ブロック".
                     if (isX) msg = sX;
                     if (isY) msg = sY;
                     if (isB) msg = sB;

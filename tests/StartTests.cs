@@ -15,7 +15,7 @@ namespace WhichSide.Tests
                 var cells = Ui.Field<TextBox[]>(form, "textBox");
                 Assert.Equal(81, cells.Length);
                 Assert.All(cells, c => Assert.Equal("", c.Text));
-                Assert.True(Ui.Button(form, "button0").Enabled);
+                Assert.True(Ui.Control<Button>(form, "button0").Enabled);
             });
         }
     }
