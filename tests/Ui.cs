@@ -114,14 +114,18 @@ namespace WhichSide.Tests
                 if (queue.Count == 0) timer.Dispose();
                 var text = box.GetType().GetField("msgbox_text", Any);
                 if (text != null) texts.Add((string)text.GetValue(box));
-                if (answer is DialogResult result)
-                    Find<Button>(box).First(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
-                else if (answer is string file)
+                // The answer runs after this tick, so that a dialog it opens can be answered too
+                box.BeginInvoke((Action)(() =>
                 {
-                    Find<ComboBox>(box).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    ((Button)box.AcceptButton).PerformClick();
-                }
-                else ((Action<Form>)answer)(box);
+                    if (answer is DialogResult result)
+                        Find<Button>(box).First(b => b.Text.Replace("&", "") == result.ToString()).PerformClick();
+                    else if (answer is string file)
+                    {
+                        Find<ComboBox>(box).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        ((Button)box.AcceptButton).PerformClick();
+                    }
+                    else ((Action<Form>)answer)(box);
+                }));
             };
             timer.Start();
             return texts;
