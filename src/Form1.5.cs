@@ -361,9 +361,9 @@ namespace WhichSide {
                 if (listSmallerX.Count * listBiggerY.Count == 0 && listSmallerY.Count * listBiggerX.Count == 0) {
                     result = false;
                 } else {
-                    bool found, foundX = true, foundY = true;
-                    // A pairing is refuted only when neither the left cells carry a right arrow
-                    // nor the right cells carry a left arrow.
+                    bool found, foundX = listSmallerX.Count * listBiggerY.Count != 0, foundY = listSmallerY.Count * listBiggerX.Count != 0;
+                    // A pairing is refuted when no left cell carries a right arrow or no right
+                    // cell carries a left arrow; the value stays while one pairing holds.
                     if (listSmallerX.Count * listBiggerY.Count != 0) {
                         found = true;
                         for (int i = 0; i < listSmallerX.Count; i++) {
@@ -406,7 +406,7 @@ namespace WhichSide {
                             foundY = false;
                         }
                     }
-                    if (!foundX || !foundY) {
+                    if (!foundX && !foundY) {
                         result = false;
                     }
                 }
@@ -600,7 +600,7 @@ namespace WhichSide {
                 if (listSmallerX.Count * listBiggerY.Count == 0 && listSmallerY.Count * listBiggerX.Count == 0) {
                     result = false;
                 } else {
-                    bool found, foundX = true, foundY = true;
+                    bool found, foundX = listSmallerX.Count * listBiggerY.Count != 0, foundY = listSmallerY.Count * listBiggerX.Count != 0;
                     if (listSmallerX.Count * listBiggerY.Count != 0) {
                         found = true;
                         for (int i = 0; i < listSmallerX.Count; i++) {
@@ -643,7 +643,7 @@ namespace WhichSide {
                             foundY = false;
                         }
                     }
-                    if (!foundX || !foundY) {
+                    if (!foundX && !foundY) {
                         result = false;
                     }
                 }

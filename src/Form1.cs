@@ -691,7 +691,7 @@ namespace WhichSide
             // The visible list drops leading entries for small grids, so the index is shifted back
             // to the full list; for example on a 6x6 grid index 0 maps to entry 2, 13 to 15 hints.
             int i = toolStripComboBox1.SelectedIndex;
-            if (orgDimension == 7) i = i + 1;
+            if (orgDimension == 7 && gridDimensionY == 1) i = i + 1;
             else if (orgDimension == 6)
                 i = i + 2;
             else if (orgDimension == 5)

@@ -53,9 +53,9 @@ namespace WhichSide.Tests
         }
 
         // A 5x5 square, its arrows, and the diagonal that makes it the only answer
-        static readonly int[,] Square = { { 2, 5, 4, 1, 3 }, { 3, 4, 1, 2, 5 }, { 1, 2, 5, 3, 4 }, { 5, 1, 3, 4, 2 }, { 4, 3, 2, 5, 1 } };
+        internal static readonly int[,] Square = { { 2, 5, 4, 1, 3 }, { 3, 4, 1, 2, 5 }, { 1, 2, 5, 3, 4 }, { 5, 1, 3, 4, 2 }, { 4, 3, 2, 5, 1 } };
 
-        static bool Arrow(int x, int y, int side)
+        internal static bool Arrow(int x, int y, int side)
         {
             int v = Square[y, x];
             return Enumerable.Range(0, 5).Any(k =>
