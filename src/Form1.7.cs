@@ -768,7 +768,6 @@ namespace WhichSide {
 				}
 			}
 			myBoder.Dispose();
-			gr.Dispose();
 			e.HasMorePages = false;
 		}
 
