@@ -852,6 +852,9 @@ namespace WhichSide
                     i = -1;
             }
 
+            // A count whose shifted index falls before the shortened list is outside it too
+            if (i < -1)
+                i = -1;
             toolStripComboBox1.SelectedIndex = i;
             if (i == -1)
                 toolStripComboBox1.Text = nonEmpty.ToString();

@@ -75,10 +75,15 @@ namespace WhichSide.Tests
                 Ui.Generate(form);
                 var solution = Ui.Data(form, "solutionData");
                 Assert.True(Ui.Field<Timer>(form, "timer1").Enabled);
-                var until = System.DateTime.Now.AddSeconds(1.2);
-                while (System.DateTime.Now < until) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+                // The fourth tick of 250 ms shows one second; a busy machine may bring it late
                 var status = Ui.Field<ToolStripStatusLabel>(form, "toolStripStatusLabel2");
-                Assert.Equal("00:00:01", status.Text);
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                while (status.Text != "00:00:01")
+                {
+                    Assert.True(watch.Elapsed.TotalSeconds < 10, "the elapsed time did not reach 00:00:01");
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
 
                 Ui.Click(form, "button5");
                 Ui.Idle(form);

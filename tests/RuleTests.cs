@@ -137,16 +137,17 @@ namespace WhichSide.Tests
             });
         }
 
-        // The choices of ヒントマスの数 name the hint counts that generation draws, and a count maps back to its choice
+        // The choices of ヒントマスの数 name the hint counts that generation draws, and a count maps back to its choice;
+        // a count above the shortened list is shown as it is
         [Theory]
         [InlineData(0, false)]
         [InlineData(2, false)]
-        [InlineData(3, false)]
+        [InlineData(4, false, 20)]
         [InlineData(0, true)]
         [InlineData(2, true)]
         [InlineData(3, true)]
-        [InlineData(4, true)]
-        public void HintChoicesMatchCounts(int size, bool oneRow)
+        [InlineData(4, true, 5)]
+        public void HintChoicesMatchCounts(int size, bool oneRow, int above = 0)
         {
             Ui.Run(form =>
             {
@@ -161,6 +162,13 @@ namespace WhichSide.Tests
                     Ui.Set(form, "nonEmpty", low);
                     Ui.Call(form, "SetHintLevel");
                     Assert.Equal(k, choices.SelectedIndex);
+                }
+                if (above > 0)
+                {
+                    Ui.Set(form, "nonEmpty", above);
+                    Ui.Call(form, "SetHintLevel");
+                    Assert.Equal(-1, choices.SelectedIndex);
+                    Assert.Equal(above.ToString(), choices.Text);
                 }
             });
         }
