@@ -809,7 +809,7 @@ namespace WhichSide
                     {
                         if (currentData[iix, iiy].Equals("1"))
                         {
-                            if (iix == 2)
+                            if (iix == 2 && arrowIndex[ii][0] == 1)
                             {
                                 if (currentData[iix - 1, iiy].Equals("2") && arrowIndex[ii - 1][0] * arrowIndex[ii - 1][1] != 0 && currentData[iix - 2, iiy].Equals(string.Empty))
                                 {
@@ -837,7 +837,7 @@ namespace WhichSide
                                 }
                             }
 
-                            if (iix == gridDimensionX - 3)
+                            if (iix == gridDimensionX - 3 && arrowIndex[ii][1] == 1)
                             {
                                 if (currentData[iix + 1, iiy].Equals("2") && arrowIndex[ii + 1][0] * arrowIndex[ii + 1][1] != 0 && currentData[iix + 2, iiy].Equals(string.Empty))
                                 {
@@ -868,7 +868,7 @@ namespace WhichSide
 
                         if (currentData[iix, iiy].Equals(strVal_X))
                         {
-                            if (iix == 2)
+                            if (iix == 2 && arrowIndex[ii][0] == 1)
                             {
                                 if (currentData[iix - 1, iiy].Equals(strVal_X_1) && arrowIndex[ii - 1][0] * arrowIndex[ii - 1][1] != 0 && currentData[iix - 2, iiy].Equals(string.Empty))
                                 {
@@ -898,7 +898,7 @@ namespace WhichSide
                                 }
                             }
 
-                            if (iix == gridDimensionX - 3)
+                            if (iix == gridDimensionX - 3 && arrowIndex[ii][1] == 1)
                             {
                                 if (currentData[iix + 1, iiy].Equals(strVal_X_1) && arrowIndex[ii + 1][0] * arrowIndex[ii + 1][1] != 0 && currentData[iix + 2, iiy].Equals(string.Empty))
                                 {
@@ -934,7 +934,7 @@ namespace WhichSide
                     {
                         if (currentData[iix, iiy].Equals("1"))
                         {
-                            if (iiy == 2)
+                            if (iiy == 2 && arrowIndex[ii][2] == 1)
                             {
                                 if (currentData[iix, iiy - 1].Equals("2") && arrowIndex[ii - gridDimensionX][2] * arrowIndex[ii - gridDimensionX][3] != 0 && currentData[iix, iiy - 2].Equals(string.Empty))
                                 {
@@ -962,7 +962,7 @@ namespace WhichSide
                                 }
                             }
 
-                            if (iiy == gridDimensionY - 3)
+                            if (iiy == gridDimensionY - 3 && arrowIndex[ii][3] == 1)
                             {
                                 if (currentData[iix, iiy + 1].Equals("2") && arrowIndex[ii + gridDimensionX][2] * arrowIndex[ii + gridDimensionX][3] != 0 && currentData[iix, iiy + 2].Equals(string.Empty))
                                 {
@@ -993,7 +993,7 @@ namespace WhichSide
 
                         if (currentData[iix, iiy].Equals(strVal_X))
                         {
-                            if (iiy == 2)
+                            if (iiy == 2 && arrowIndex[ii][2] == 1)
                             {
                                 if (currentData[iix, iiy - 1].Equals(strVal_X_1) && arrowIndex[ii - gridDimensionX][2] * arrowIndex[ii - gridDimensionX][3] != 0 && currentData[iix, iiy - 2].Equals(string.Empty))
                                 {
@@ -1021,7 +1021,7 @@ namespace WhichSide
                                 }
                             }
 
-                            if (iiy == gridDimensionY - 3)
+                            if (iiy == gridDimensionY - 3 && arrowIndex[ii][3] == 1)
                             {
                                 if (currentData[iix, iiy + 1].Equals(strVal_X_1) && arrowIndex[ii + gridDimensionX][2] * arrowIndex[ii + gridDimensionX][3] != 0 && currentData[iix, iiy + 2].Equals(string.Empty))
                                 {

@@ -81,18 +81,25 @@ namespace WhichSide.Tests
             "267439851", "792618345", "843751629", "459263187", "518947236",
             "135876492", "971382564", "326594718", "684125973" };
 
-        static string[,] Load(Form1 form)
+        // A row of five whose 1 has its left arrow only, so the right-hand edge part of rule 0 must pass it by
+        static readonly string[] RowStart = { "20030" };
+        static readonly string[] RowAnswer = { "25134" };
+
+        // The rows as a board, 0 standing for an empty cell
+        static string[,] Board(string[] rows)
         {
-            var grid = Empty(9);
-            for (int y = 0; y < 9; y++)
-                for (int x = 0; x < 9; x++)
-                    grid[x, y] = Answer[y][x].ToString();
-            Ui.Set(form, "currentData", grid);
+            var grid = new string[rows[0].Length, rows.Length];
+            for (int y = 0; y < rows.Length; y++)
+                for (int x = 0; x < rows[0].Length; x++)
+                    grid[x, y] = rows[y][x] == '0' ? "" : rows[y][x].ToString();
+            return grid;
+        }
+
+        static string[,] Load(Form1 form, string[] start, string[] answer)
+        {
+            Ui.Set(form, "currentData", Board(answer));
             Ui.Call(form, "SetArrowIndex");
-            grid = Empty(9);
-            for (int y = 0; y < 9; y++)
-                for (int x = 0; x < 9; x++)
-                    grid[x, y] = Start[y][x] == '0' ? "" : Start[y][x].ToString();
+            var grid = Board(start);
             Ui.Set(form, "currentData", grid);
             Ui.Set(form, "placeMode", 3);
             return grid;
@@ -103,7 +110,7 @@ namespace WhichSide.Tests
         {
             Ui.Run(form =>
             {
-                var grid = Load(form);
+                var grid = Load(form, Start, Answer);
                 for (int y = 0; y < 9; y++)
                     for (int x = 0; x < 9; x++)
                         if (grid[x, y] == "")
@@ -115,12 +122,21 @@ namespace WhichSide.Tests
             });
         }
 
-        [Fact]
-        public void DeductionFillsPuzzleWithItsAnswer()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DeductionFillsPuzzleWithItsAnswer(bool row)
         {
             Ui.Run(form =>
             {
-                var grid = Load(form);
+                if (row)
+                {
+                    Ui.Control<ComboBox>(form, "comboBox1").SelectedIndex = 4;
+                    Ui.Control<RadioButton>(form, "radioButton2").PerformClick();
+                }
+                var answer = row ? RowAnswer : Answer;
+                var grid = Load(form, row ? RowStart : Start, answer);
+                int n = answer[0].Length;
                 Ui.Set(form, "currentIndex", 0);
                 string value;
                 do
@@ -129,11 +145,9 @@ namespace WhichSide.Tests
                     for (int rule = 0; rule < 8 && value == ""; rule++)
                         value = (string)Ui.Call(form, "NextSpecificCellValue", rule);
                     int i = Ui.Field<int>(form, "currentIndex");
-                    if (value != "") grid[i % 9, i / 9] = value;
+                    if (value != "") grid[i % n, i / n] = value;
                 } while (value != "");
-                for (int y = 0; y < 9; y++)
-                    for (int x = 0; x < 9; x++)
-                        Assert.Equal(Answer[y][x].ToString(), grid[x, y]);
+                Assert.Equal(Board(answer), grid);
             });
         }
 
