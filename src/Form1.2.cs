@@ -736,12 +736,12 @@ namespace WhichSide
                         }
 
                         saveData = true;
-                        // Yes keeps the layout: flags 4 when already in pattern mode (always true
-                        // here, since placeMode was set to 2 above), otherwise 2. No uses 0 for an
-                        // empty grid.
+                        // Yes keeps the layout: flags 4 when the puzzle was already in pattern
+                        // mode (tempMode, since placeMode was set to 2 above), otherwise 2. No
+                        // uses 0 for an empty grid.
                         int flags = 0;
                         if (result.Equals(DialogResult.Yes)) {
-                            if (placeMode == 2) {
+                            if (tempMode == 2) {
                                 flags = 4;
                             } else {
                                 flags = 2;

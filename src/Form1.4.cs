@@ -1245,11 +1245,11 @@ namespace WhichSide
         /// </summary>
         private string SpecificCellValue5()
         {
-            // maxValue here is gridDimensionX - 2, unlike the other methods. Example for 9:
-            // maxValue 7, topValue 6, bottomValue 5.
-            string maxValue = (this.gridDimensionX - 2).ToString();
-            string topValue = (this.gridDimensionX - 3).ToString();
-            string bottomValue = (this.gridDimensionX - 4).ToString();
+            // maxValue mirrors 2 from the top, as topValue and bottomValue mirror 3 and 4.
+            // Example for 9: maxValue 8, topValue 7, bottomValue 6.
+            string maxValue = (this.gridDimensionX - 1).ToString();
+            string topValue = (this.gridDimensionX - 2).ToString();
+            string bottomValue = (this.gridDimensionX - 3).ToString();
             string returnValue = string.Empty;
 
             int _index = this.currentIndex - 1;
@@ -1271,9 +1271,10 @@ namespace WhichSide
                     {
                         if (this.currentData[startX, startY].Equals("2"))
                         {
-                            // Beside a 2, the empty edge cell gets 3; if the edge is filled, the
-                            // inner empty cell gets 4.
-                            if (this.currentData[startX - 1, startY].Equals(string.Empty))
+                            // Beside a 2 the edge and inner cells hold 1 and 3, or 3 and 4, so the
+                            // empty edge cell gets 3 when the inner cell holds 4, and the empty
+                            // inner cell gets 4 when the edge holds 3.
+                            if (this.currentData[startX - 1, startY].Equals(string.Empty) && this.currentData[startX + 1, startY].Equals("4"))
                             {
                                 returnValue = "3";
 
@@ -1281,7 +1282,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX + 1, startY].Equals(string.Empty))
+                            else if (this.currentData[startX + 1, startY].Equals(string.Empty) && this.currentData[startX - 1, startY].Equals("3"))
                             {
                                 returnValue = "4";
 
@@ -1292,9 +1293,10 @@ namespace WhichSide
                         }
                         else if (this.currentData[startX, startY].Equals(maxValue))
                         {
-                            // Beside maxValue, the edge cell gets topValue and the inner cell gets
-                            // bottomValue, counting down.
-                            if (this.currentData[startX - 1, startY].Equals(string.Empty))
+                            // Beside maxValue, the same pair counts down: the edge cell gets
+                            // topValue and the inner cell gets bottomValue, each when the other
+                            // already holds its value.
+                            if (this.currentData[startX - 1, startY].Equals(string.Empty) && this.currentData[startX + 1, startY].Equals(bottomValue))
                             {
                                 returnValue = topValue;
 
@@ -1302,7 +1304,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX + 1, startY].Equals(string.Empty))
+                            else if (this.currentData[startX + 1, startY].Equals(string.Empty) && this.currentData[startX - 1, startY].Equals(topValue))
                             {
                                 returnValue = bottomValue;
 
@@ -1317,7 +1319,7 @@ namespace WhichSide
                     {
                         if (this.currentData[startX, startY].Equals("2"))
                         {
-                            if (this.currentData[startX + 1, startY].Equals(string.Empty))
+                            if (this.currentData[startX + 1, startY].Equals(string.Empty) && this.currentData[startX - 1, startY].Equals("4"))
                             {
                                 returnValue = "3";
 
@@ -1325,7 +1327,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX - 1, startY].Equals(string.Empty))
+                            else if (this.currentData[startX - 1, startY].Equals(string.Empty) && this.currentData[startX + 1, startY].Equals("3"))
                             {
                                 returnValue = "4";
 
@@ -1336,7 +1338,7 @@ namespace WhichSide
                         }
                         else if (this.currentData[startX, startY].Equals(maxValue))
                         {
-                            if (this.currentData[startX + 1, startY].Equals(string.Empty))
+                            if (this.currentData[startX + 1, startY].Equals(string.Empty) && this.currentData[startX - 1, startY].Equals(bottomValue))
                             {
                                 returnValue = topValue;
 
@@ -1344,7 +1346,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX - 1, startY].Equals(string.Empty))
+                            else if (this.currentData[startX - 1, startY].Equals(string.Empty) && this.currentData[startX + 1, startY].Equals(topValue))
                             {
                                 returnValue = bottomValue;
 
@@ -1360,7 +1362,7 @@ namespace WhichSide
                         if (this.currentData[startX, startY].Equals("2"))
                         {
                             // Row 1 case: row 0 is the edge and row 2 the inner neighbour.
-                            if (this.currentData[startX, 0].Equals(string.Empty))
+                            if (this.currentData[startX, 0].Equals(string.Empty) && this.currentData[startX, 2].Equals("4"))
                             {
                                 returnValue = "3";
 
@@ -1368,7 +1370,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX, 2].Equals(string.Empty))
+                            else if (this.currentData[startX, 2].Equals(string.Empty) && this.currentData[startX, 0].Equals("3"))
                             {
                                 returnValue = "4";
 
@@ -1379,7 +1381,7 @@ namespace WhichSide
                         }
                         else if (this.currentData[startX, startY].Equals(maxValue))
                         {
-                            if (this.currentData[startX, 0].Equals(string.Empty))
+                            if (this.currentData[startX, 0].Equals(string.Empty) && this.currentData[startX, 2].Equals(bottomValue))
                             {
                                 returnValue = topValue;
 
@@ -1387,7 +1389,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX, 2].Equals(string.Empty))
+                            else if (this.currentData[startX, 2].Equals(string.Empty) && this.currentData[startX, 0].Equals(topValue))
                             {
                                 returnValue = bottomValue;
 
@@ -1402,7 +1404,7 @@ namespace WhichSide
                     {
                         if (this.currentData[startX, startY].Equals("2"))
                         {
-                            if (this.currentData[startX, startY + 1].Equals(string.Empty))
+                            if (this.currentData[startX, startY + 1].Equals(string.Empty) && this.currentData[startX, startY - 1].Equals("4"))
                             {
                                 returnValue = "3";
 
@@ -1410,7 +1412,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX, startY - 1].Equals(string.Empty))
+                            else if (this.currentData[startX, startY - 1].Equals(string.Empty) && this.currentData[startX, startY + 1].Equals("3"))
                             {
                                 returnValue = "4";
 
@@ -1421,7 +1423,7 @@ namespace WhichSide
                         }
                         else if (this.currentData[startX, startY].Equals(maxValue))
                         {
-                            if (this.currentData[startX, startY + 1].Equals(string.Empty))
+                            if (this.currentData[startX, startY + 1].Equals(string.Empty) && this.currentData[startX, startY - 1].Equals(bottomValue))
                             {
                                 returnValue = topValue;
 
@@ -1429,7 +1431,7 @@ namespace WhichSide
 
                                 break;
                             }
-                            else if (this.currentData[startX, startY - 1].Equals(string.Empty))
+                            else if (this.currentData[startX, startY - 1].Equals(string.Empty) && this.currentData[startX, startY + 1].Equals(topValue))
                             {
                                 returnValue = bottomValue;
 

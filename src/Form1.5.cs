@@ -106,10 +106,10 @@ namespace WhichSide {
                             }
                         }
                     }
-                    // A single-row grid has no vertical neighbours, so the scan ends after the
-                    // first empty cell's horizontal checks.
+                    // A single-row grid has no vertical neighbours, so the scan goes on to the
+                    // next cell after the horizontal checks.
                     if (gridDimensionY == 1) {
-                        break;
+                        continue;
                     }
                     if (row == orgIndex) {
                         tempValue = currentData[col, row - 1];

@@ -229,11 +229,10 @@ namespace WhichSide
                                 result = false;
                             }
                         }
-                        // With no right arrow, the cell fails only when both neighbours lie to the
-                        // right.
+                        // Likewise with no right arrow, no neighbouring value may lie to the right.
                         if (arrowIndex[i][1] == 0)
                         {
-                            if (s > 0 && n > 0)
+                            if (s > 0 || n > 0)
                             {
                                 result = false;
                             }
@@ -303,7 +302,7 @@ namespace WhichSide
                         }
                         if (arrowIndex[i][3] == 0)
                         {
-                            if (s > 0 && n > 0)
+                            if (s > 0 || n > 0)
                             {
                                 result = false;
                             }
@@ -805,7 +804,9 @@ namespace WhichSide
             gr = Graphics.FromImage(bmp);
             gr.Clear(Color.White);
             DrawArrow(Point.Empty);
+            Image oldImage = canvas.Image;
             canvas.Image = bmp;
+            oldImage?.Dispose();
             gr.Dispose();
         }
 
@@ -866,7 +867,9 @@ namespace WhichSide
             {
                 DrawDividedLine();
             }
+            Image oldImage = canvas.Image;
             canvas.Image = bmp;
+            oldImage?.Dispose();
             gr.Dispose();
         }
 

@@ -428,9 +428,10 @@ namespace WhichSide {
 				}
 				catch( Exception )
 				{
-					// A write failure is reported, but the method still returns true, and lastFile
-					// and saveData are not updated.
+					// A write failure is reported and returns false; lastFile and saveData are not
+					// updated.
 					CustomMessageBox.Show(this, "", "書き込みに失敗しました", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+					return false;
 				}
 				finally
 				{
@@ -443,9 +444,10 @@ namespace WhichSide {
 			}
 			catch( Exception )
 			{
+				// The file could not be opened or closed: reported the same way.
+				CustomMessageBox.Show(this, "", "書き込みに失敗しました", MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+				return false;
 			}
-			// True whenever a file name was chosen, even if an error was caught while opening or
-			// writing the file.
 			return true;
 		}
 
@@ -764,7 +766,9 @@ namespace WhichSide {
 						tempColor = highlightColor;
 
 					SizeF size = gr.MeasureString( currentData[x, y], textBox[0].Font );
-					gr.DrawString( currentData[x, y], textBox[0].Font, new SolidBrush(tempColor), new PointF(Origin.X + sx + (cellSize - size.Width) / 2, Origin.Y + sy + (cellSize - size.Height) / 2) );
+					myBrush = new SolidBrush(tempColor);
+					gr.DrawString( currentData[x, y], textBox[0].Font, myBrush, new PointF(Origin.X + sx + (cellSize - size.Width) / 2, Origin.Y + sy + (cellSize - size.Height) / 2) );
+					myBrush.Dispose();
 				}
 			}
 			myBoder.Dispose();

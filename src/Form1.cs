@@ -1060,13 +1060,16 @@ namespace WhichSide
             ButtonEnable();
 
             toolStripComboBox1.SelectedIndex = 0;
-            // Blocks cannot apply to a single row, so they are switched off; divideChecked set
-            // false here does not cover the CheckedChanged event raised by the uncheck.
+            // Blocks cannot apply to a single row, so they are switched off; divideChecked is
+            // set first so that the CheckedChanged event raised by the uncheck is skipped, and
+            // the canvas is drawn again without the block lines.
             if (blockDivided)
             {
+                divideChecked = true;
                 checkBox1.Checked = false;
                 blockDivided = false;
                 divideChecked = false;
+                DrawCanvas();
             }
             checkBox1.Enabled = false;
             this.Text = string.Format("隣はどっち (1x{0})", orgDimension);

@@ -67,6 +67,24 @@ namespace WhichSide.Tests
             });
         }
 
+        // A save that cannot write says so, and the prompt that asked for it keeps the puzzle
+        [Fact]
+        public void FailedSaveKeepsPuzzle()
+        {
+            Ui.Run(form =>
+            {
+                Ui.Generate(form);
+                var board = Board(form);
+                var texts = Ui.Answer(DialogResult.Yes, "/proc/" + Guid.NewGuid() + ".dat", DialogResult.OK, DialogResult.OK);
+                Ui.Click(form, "button0");
+                Ui.Idle(form);
+                // The save prompt, the dialog's prompt to create the file, then the failure
+                Assert.Equal(3, texts.Count);
+                Assert.Equal(board, Board(form));
+                Assert.Equal(3, Ui.Field<int>(form, "placeMode"));
+            });
+        }
+
         [Fact]
         public void LoadSolvesFileWithoutSolution()
         {

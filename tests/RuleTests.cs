@@ -151,6 +151,27 @@ namespace WhichSide.Tests
             });
         }
 
+        // A rule gives the answer's value or nothing: rule 5 beside a 2 (or, mirrored, n - 1) at the edge only
+        // when the pair's other cell tells 3 and 4 from 1 and 3, and rule 6 goes past the first empty cell of a row
+        [Theory]
+        [InlineData(5, "02000", "12345", false)]
+        [InlineData(5, "0000054", "1237654", false)]
+        [InlineData(5, "04200", "34215", true)]
+        [InlineData(6, "03050", "13254", true)]
+        public void RuleGivesOnlyTheAnswer(int rule, string start, string answer, bool finds)
+        {
+            Ui.Run(form =>
+            {
+                Ui.Control<ComboBox>(form, "comboBox1").SelectedIndex = 9 - answer.Length;
+                Ui.Control<RadioButton>(form, "radioButton2").PerformClick();
+                Load(form, new[] { start }, new[] { answer });
+                Ui.Set(form, "currentIndex", 0);
+                var value = (string)Ui.Call(form, "NextSpecificCellValue", rule);
+                Assert.Equal(finds, value != "");
+                if (finds) Assert.Equal(answer[Ui.Field<int>(form, "currentIndex")].ToString(), value);
+            });
+        }
+
         // The choices of ヒントマスの数 name the hint counts that generation draws, and a count maps back to its choice;
         // a count above the shortened list is shown as it is
         [Theory]

@@ -40,6 +40,12 @@ namespace WhichSide.Tests
                 Assert.Equal("隣はどっち (9x9)", form.Text);
                 Ui.Control<CheckBox>(form, "checkBox1").Checked = true;
                 Assert.True(Ui.Field<bool>(form, "blockDivided"));
+
+                // Turning to a row drops the blocks without the blocks' own reset, so the row stays locked for setup
+                Ui.Control<RadioButton>(form, "radioButton2").PerformClick();
+                Assert.False(Ui.Field<bool>(form, "blockDivided"));
+                Ui.Select(form, 0, 0);
+                Assert.True(Ui.Cell(form, 0, 0).ReadOnly);
             });
         }
 
