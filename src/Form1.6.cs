@@ -806,7 +806,10 @@ namespace WhichSide
             DrawArrow(Point.Empty);
             Image oldImage = canvas.Image;
             canvas.Image = bmp;
-            oldImage?.Dispose();
+            if (oldImage != null)
+            {
+                oldImage.Dispose();
+            }
             gr.Dispose();
         }
 
@@ -869,7 +872,10 @@ namespace WhichSide
             }
             Image oldImage = canvas.Image;
             canvas.Image = bmp;
-            oldImage?.Dispose();
+            if (oldImage != null)
+            {
+                oldImage.Dispose();
+            }
             gr.Dispose();
         }
 
