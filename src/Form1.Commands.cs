@@ -23,7 +23,7 @@ namespace WhichSide
             // directions, 4 checks all four and 5 clears all four.
             int index = 0;
             foreach (CheckBox cb in this.checkBox) {
-                if (cb.Equals((CheckBox)sender)) {
+                if (cb.Equals(sender)) {
                     break;
                 }
                 index++;
@@ -481,7 +481,7 @@ namespace WhichSide
                 for (int j = 0; j < this.gridDimensionY; j++) {
                     for (int i = 0; i < this.gridDimensionX; i++) {
                         int index = i + j * this.gridDimensionX;
-                        this.solutionData[i, j] = this.textBox[index].Text.ToString().Trim();
+                        this.solutionData[i, j] = this.textBox[index].Text.Trim();
                         if (!this.textBox[index].Text.Equals(string.Empty)) {
                             this.textBox[index].ReadOnly = true;
                             this.isReadOnly[index] = true;
@@ -623,33 +623,23 @@ namespace WhichSide
         private bool ConfirmArrowStatus(ref int col, ref int row, string[,] tempdata)
         {
             bool rtn = true;
-            int n = -1;
             int index = col + row * this.gridDimensionX;
-            int tempIndex, value, kata;
-            kata = value = n;
-            List<string> findValues = new List<string>();
-            string strorg = this.orgDimension.ToString();
+            int tempIndex, value, cellValue;
             string tempstr = tempdata[col, row];
             // A cell with no arrow at all is always an error, even when it is empty.
             if (this.arrowIndex[index][0] == 0 && this.arrowIndex[index][1] == 0 && this.arrowIndex[index][2] == 0 && this.arrowIndex[index][3] == 0) {
                 rtn = false;
             } else if (!tempstr.Equals(string.Empty)) {
-                int temp2Col = col, temp2Row = row;
-                string tstr2 = tempdata[temp2Col, temp2Row];
-                if (tstr2.Equals(string.Empty)) {
-                    tempdata[col, row] = tempstr;
-                }
-                findValues.Clear();
-                findValues = GetUsedValues(col, row, tempdata);
+                List<string> findValues = GetUsedValues(col, row, tempdata);
                 // A value already used in the same line or column makes the cell invalid.
                 if (findValues.Contains(tempdata[col, row])) {
                     rtn = false;
-                } else if (tempdata[col, row].Equals("1") || tempdata[col, row].Equals(strorg)) {
+                } else if (tempdata[col, row].Equals("1") || tempdata[col, row].Equals(this.orgDimension.ToString())) {
                     if (!(this.arrowIndex[index][0] + this.arrowIndex[index][1] == 1 && (gridDimensionY != orgDimension || this.arrowIndex[index][2] + this.arrowIndex[index][3] == 1))) {
                         rtn = false;
                     }
                 } else {
-                    kata = int.Parse(tempdata[col, row]);
+                    cellValue = int.Parse(tempdata[col, row]);
                     // For every cell in the same row whose value differs by 1, this cell must
                     // point toward it and that cell must point back. Example: 4 left of 5 needs
                     // slot 1 on the 4 and slot 0 on the 5.
@@ -657,7 +647,7 @@ namespace WhichSide
                         tempIndex = i + row * this.gridDimensionX;
                         if (!tempdata[i, row].Equals(string.Empty)) {
                             value = int.Parse(tempdata[i, row]);
-                            if (Math.Abs(kata - value) == 1) {
+                            if (Math.Abs(cellValue - value) == 1) {
                                 if (col < i && this.arrowIndex[index][1] != 1 || i < col && this.arrowIndex[index][0] != 1) {
                                     rtn = false;
                                     break;
@@ -679,7 +669,7 @@ namespace WhichSide
                             tempIndex = col + j * this.gridDimensionX;
                             if (!tempdata[col, j].Equals(string.Empty)) {
                                 value = int.Parse(tempdata[col, j]);
-                                if (Math.Abs(kata - value) == 1) {
+                                if (Math.Abs(cellValue - value) == 1) {
                                     if (row < j && this.arrowIndex[index][3] != 1 || j < row && this.arrowIndex[index][2] != 1) {
                                         rtn = false;
                                         break;
@@ -692,9 +682,6 @@ namespace WhichSide
                             }
                         }
                     }
-                }
-                if (tstr2.Equals(string.Empty)) {
-                    tempdata[temp2Col, temp2Row] = string.Empty;
                 }
             }
             return rtn;

@@ -97,7 +97,7 @@ namespace WhichSide {
 					gridDimensionY = int.Parse(lines[2]);
 					// In the file, 0 means the blocks are divided and any other value means they
 					// are not, the reverse of the usual boolean sense.
-					blockDivided = int.Parse(lines[3])==0 ? true : false;
+					blockDivided = int.Parse(lines[3])==0;
 					for( int j = 4; j < lines.Length; j++ )
 						tempArray.Add( lines[j] );
 
@@ -113,7 +113,6 @@ namespace WhichSide {
 			}
 
 			if( error == false ) {
-				string[] aa;
 				List<string[]> dataList = new List<string[]>();
 				for( int l = 0; l < tempArray.Count; l++ )
 				{
@@ -121,11 +120,7 @@ namespace WhichSide {
 					// the four arrowIndex slots, 6 foreColor, 7 backColor. The empty piece after
 					// the final newline is dropped here.
 					if( l > 7 ) break;
-					string q = tempArray[l];
-
-					aa = new string[gridDimensionX*gridDimensionY];
-					aa = q.Split(',');
-					dataList.Add(aa);
+					dataList.Add( tempArray[l].Split(',') );
 				}
 
 				// changeDimension is cleared while comboBox1 is set in code, so its handler can
@@ -215,7 +210,7 @@ namespace WhichSide {
 						backColor[ii] = int.Parse(dataList[7][ii]);
 						// A backColor of 0 marks a cell the player fills in; any other value makes
 						// the cell read-only.
-						isReadOnly[ii] = backColor[ii] == 0 ? false : true ;
+						isReadOnly[ii] = backColor[ii] != 0;
 						textBox[ii].ReadOnly = isReadOnly[ii];
 						currentData[j, i] = textBox[ii].Text = dataList[0][ii];
 						solutionData[j, i] = dataList[1][ii];
@@ -323,7 +318,6 @@ namespace WhichSide {
 			// Uses the last loaded or saved name, so saving again offers the same file.
 			sfd.FileName = Path.GetFileName(lastFile);
 
-			String[] args_arr = System.Environment.GetCommandLineArgs();
 			Directory.CreateDirectory(currentDirectry);
 			sfd.InitialDirectory = currentDirectry;
 			string fname;
@@ -510,21 +504,21 @@ namespace WhichSide {
 					if(placeMode == 3 & isAllFill == true)
 						toolStripButton[i].Enabled = true;
 					// This overrides the line above, so toolbar item 5 depends only on cvCount.
-					toolStripButton[i].Enabled = cvCount >= 0 ? true : false;
+					toolStripButton[i].Enabled = cvCount >= 0;
 				}else if( placeMode != 4 && i == 6 )
 				{
 					if( isAllFill == true )
-						toolStripButton[i].Enabled = redoCount < cvData.Count-1 ? true : false;
+						toolStripButton[i].Enabled = redoCount < cvData.Count-1;
 					else
 					if(cvCount == cvData.Count-1)
 						toolStripButton[i].Enabled = false;
 					else
-						toolStripButton[i].Enabled = redoCount < cvData.Count-1 ? true : false;
+						toolStripButton[i].Enabled = redoCount < cvData.Count-1;
 
 				}else if((placeMode == 3) && (i == 7) && (isAllFill == false))
 						toolStripButton[i].Enabled = true;
 				else if((placeMode == 3) && (i == 8) && (currentIndex >= 0))
-					toolStripButton[i].Enabled = textBox[currentIndex].Text.Equals(string.Empty) ? true : false;
+					toolStripButton[i].Enabled = textBox[currentIndex].Text.Equals(string.Empty);
 				else
 					toolStripButton[i].Enabled = false;
 			}
@@ -672,14 +666,13 @@ namespace WhichSide {
 			setPage.PageSettings.Margins.Bottom = (int)Math.Round(bottomMargin * 0.254) * 10;
 
 			if( setPage.ShowDialog() == DialogResult.OK ) {
-				object[] obj = {setPage.PageSettings.Margins, setPage.PageSettings.PaperSize, setPage.PageSettings.Landscape };
-				leftMargin = ((Margins)obj.GetValue(0)).Left;
-				rightMargin = ((Margins)obj.GetValue(0)).Right;
-				topMargin = ((Margins)obj.GetValue(0)).Top;
-				bottomMargin = ((Margins)obj.GetValue(0)).Bottom;
-				paperSize = (PaperSize)obj.GetValue(1);
+				leftMargin = setPage.PageSettings.Margins.Left;
+				rightMargin = setPage.PageSettings.Margins.Right;
+				topMargin = setPage.PageSettings.Margins.Top;
+				bottomMargin = setPage.PageSettings.Margins.Bottom;
+				paperSize = setPage.PageSettings.PaperSize;
 				paperKind = paperSize.Kind;
-				landScape = (bool)obj.GetValue(2);
+				landScape = setPage.PageSettings.Landscape;
 			}
 		}
 
@@ -736,7 +729,7 @@ namespace WhichSide {
 				// Cells are laid out in steps of cellSize+15 starting at (20, 73), leaving a gap
 				// where the arrows drawn by DrawArrow go.
 				int sx = 20 + (cellSize + 15) * x;
-				int sy = 73+ +(cellSize + 15) * y;
+				int sy = 73 + (cellSize + 15) * y;
 
 				SolidBrush myBrush;
 				if( backColor[i] == 0 ) {

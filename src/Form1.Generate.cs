@@ -230,7 +230,7 @@ namespace WhichSide
             // button.Count - 7.
             foreach (Button btn in button)
             {
-                if (btn.Equals((Button)sender))
+                if (btn.Equals(sender))
                 {
                     break;
                 }
@@ -245,7 +245,7 @@ namespace WhichSide
                 cvMode = 0;
                 // In placeMode 0 the player is laying out given cells, so the entry is marked
                 // read-only. In any other mode it is an ordinary answer.
-                isReadOnly[currentIndex] = placeMode == 0 ? true : false;
+                isReadOnly[currentIndex] = placeMode == 0;
                 string inputString = buttonId == 0 ? string.Empty : string.Format("{0}", buttonId);
                 // foreColor 1 marks a player answer in play mode (placeMode 3). Other modes store
                 // 0, the same colour code used for given cells.
@@ -539,7 +539,7 @@ namespace WhichSide
                         // Only the upper-left part of the grid is sampled; the mirror step below
                         // fills the rest. For 9x9, rows 0 to 4 sample columns 0 to 4, and rows 5
                         // to 8 sample columns 0 to 3.
-                        int xMax = iy <= (int)(gridDimensionY / 2f) ? (int)(gridDimensionX / 2f) + 1 : (int)(gridDimensionX / 2f);
+                        int xMax = iy <= gridDimensionY / 2 ? gridDimensionX / 2 + 1 : gridDimensionX / 2;
 
                         for (int ix = 0; ix < xMax; ix++)
                         {
@@ -635,7 +635,7 @@ namespace WhichSide
             // at the start of every restart.
             if (placeMode != 0 && placeMode != 2)
             {
-                Array.Copy((string[,])currentData.Clone(), saveData0, gridDimensionX * gridDimensionY);
+                Array.Copy(currentData, saveData0, gridDimensionX * gridDimensionY);
             }
 
             do

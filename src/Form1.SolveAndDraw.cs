@@ -831,7 +831,7 @@ namespace WhichSide
                         w2 = j < 2 ? 14 : 10;
                         if (j == 0)
                         {
-                            img = (((Image)(resources.GetObject("left.Image"))));
+                            img = (Image)resources.GetObject("left.Image");
                             // Cells sit on a pitch of cellSize + 15 with a 15-pixel gap, and the
                             // arrows are drawn inside that gap. For example, with cellSize 30 the
                             // cell in column 2 starts at x 90, so its left arrow is drawn at 82.
@@ -839,17 +839,17 @@ namespace WhichSide
                         }
                         else if (j == 1)
                         {
-                            img = (((Image)(resources.GetObject("right.Image"))));
+                            img = (Image)resources.GetObject("right.Image");
                             gr.DrawImage(img, po.X + cellSize + (cellSize + 15) * x - 4, po.Y + (cellSize + 15) * y + (cellSize - 14) / 2, w1, w2);
                         }
                         else if (j == 2)
                         {
-                            img = (((Image)(resources.GetObject("up.Image"))));
+                            img = (Image)resources.GetObject("up.Image");
                             gr.DrawImage(img, po.X + (cellSize + 15) * x + (cellSize - 14) / 2, po.Y + (cellSize + 15) * y - 8, w1, w2);
                         }
                         else if (j == 3)
                         {
-                            img = (((Image)(resources.GetObject("down.Image"))));
+                            img = (Image)resources.GetObject("down.Image");
                             gr.DrawImage(img, po.X + (cellSize + 15) * x + (cellSize - 14) / 2, po.Y + cellSize + (cellSize + 15) * y - 4, w1, w2);
                         }
                     }
@@ -886,14 +886,14 @@ namespace WhichSide
             pe.DashPattern = dashValue;
             for (int i = 1; i < blockLength; i++)
             {
-                // Lines are drawn every three cells, in the middle of the gap between them: i * 3
-                // * pitch - 7. The length uses gridDimensionX for both axes, so the grid is
-                // assumed square.
-                gr.DrawLine(pe, 0, (i * (cellSize + 15) * 3) - 7, (gridDimensionX) * (cellSize + 15) - 15, (i * (cellSize + 15) * 3) - 7);
+                // Lines are drawn every blockLength cells, in the middle of the gap between them:
+                // i * blockLength * pitch - 7. The length uses gridDimensionX for both axes, so
+                // the grid is assumed square.
+                gr.DrawLine(pe, 0, (i * (cellSize + 15) * blockLength) - 7, (gridDimensionX) * (cellSize + 15) - 15, (i * (cellSize + 15) * blockLength) - 7);
             }
             for (int i = 1; i < blockLength; i++)
             {
-                gr.DrawLine(pe, (i * (cellSize + 15) * 3) - 7, 0, (i * (cellSize + 15) * 3) - 7, (gridDimensionX) * (cellSize + 15) - 15);
+                gr.DrawLine(pe, (i * (cellSize + 15) * blockLength) - 7, 0, (i * (cellSize + 15) * blockLength) - 7, (gridDimensionX) * (cellSize + 15) - 15);
             }
             pe.Dispose();
         }
@@ -934,26 +934,24 @@ namespace WhichSide
             {
                 for (int x = 0; x < orgDimension; x++)
                 {
-                    string n2;
                     arrowIndex.Add(new int[4]);
-                    currentData[x, y] = solutionData[x, y] = orgData[x, y] = n2 = string.Empty;
+                    currentData[x, y] = solutionData[x, y] = orgData[x, y] = string.Empty;
                 }
             }
 
             canvas.Size = new Size((cellSize + 15) * orgDimension - 15, (cellSize + 15) * orgDimension - 15);
             // Centers the canvas in a 390-pixel square area with its origin at (20, 73). The y
             // offset also uses the width, which holds only because the canvas is square.
-            double x1 = 20 + (390 - canvas.Size.Width) / 2;
-            double y1 = 73 + (390 - canvas.Size.Width) / 2;
-            canvas.Location = new Point((int)x1, (int)y1);
+            int x1 = 20 + (390 - canvas.Size.Width) / 2;
+            int y1 = 73 + (390 - canvas.Size.Width) / 2;
+            canvas.Location = new Point(x1, y1);
 
             textBox = new TextBox[orgDimension * orgDimension];
             for (int i = 0; i < textBox.Length; i++)
             {
                 textBox[i] = new TextBox();
             }
-            double wd = cellSize / 2;
-            Font fo = new Font("MS UI Gothic", (float)wd, FontStyle.Bold, GraphicsUnit.Point, ((byte)(128)));
+            Font fo = new Font("MS UI Gothic", cellSize / 2, FontStyle.Bold, GraphicsUnit.Point, 128);
 
             for (int i = 0; i < textBox.Length; i++)
             {
@@ -964,9 +962,7 @@ namespace WhichSide
                 textBox[i].Size = new Size(cellSize, cellSize);
                 textBox[i].Font = fo;
                 textBox[i].ReadOnly = true;
-                double dbx = x1 + ((cellSize + 15) * x);
-                double dby = y1 + ((cellSize + 15) * y);
-                textBox[i].Location = new Point((int)dbx, (int)dby);
+                textBox[i].Location = new Point(x1 + (cellSize + 15) * x, y1 + (cellSize + 15) * y);
                 textBox[i].BorderStyle = BorderStyle.FixedSingle;
                 textBox[i].BackColor = orgBackColor;
                 textBox[i].TextAlign = HorizontalAlignment.Center;
@@ -1051,18 +1047,17 @@ namespace WhichSide
                             backColor[currentIndex] = 1;
                         }
                     }
-                    string n2;
                     if (flags == 3)
                     {
-                        orgData[x, y] = solutionData[x, y] = n2 = string.Empty;
+                        orgData[x, y] = solutionData[x, y] = string.Empty;
                         if (!textBox[currentIndex].ReadOnly)
                         {
-                            textBox[currentIndex].Text = currentData[x, y] = n2 = string.Empty;
+                            textBox[currentIndex].Text = currentData[x, y] = string.Empty;
                         }
                     }
                     else
                     {
-                        textBox[currentIndex].Text = solutionData[x, y] = currentData[x, y] = orgData[x, y] = n2 = string.Empty;
+                        textBox[currentIndex].Text = solutionData[x, y] = currentData[x, y] = orgData[x, y] = string.Empty;
                         arrowIndex.Add(new int[4]);
                         if (!(flags == 2) && !(flags == 4))
                         {

@@ -146,12 +146,12 @@ namespace WhichSide
             currentDirectry = Path.GetDirectoryName(arg[0]) + "\\data";
 
             // Drawing Colors
-            colorBlack = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(0))), (int)(((byte)(0))), (int)(((byte)(0))));
-            orgBackColor = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(255))), (int)(((byte)(255))), (int)(((byte)(255))));
-            ptrnBackColor = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(186))), (int)(((byte)(228))), (int)(((byte)(178))));
-            highlightColor = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(51))), (int)(((byte)(153))), (int)(((byte)(255))));
-            colorDarkDark = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(105))), (int)(((byte)(105))), (int)(((byte)(157))));
-            selectColor = Color.FromArgb((int)(((byte)(255))), (int)(((byte)(0))), (int)(((byte)(120))), (int)(((byte)(215))));
+            colorBlack = Color.FromArgb(255, 0, 0, 0);
+            orgBackColor = Color.FromArgb(255, 255, 255, 255);
+            ptrnBackColor = Color.FromArgb(255, 186, 228, 178);
+            highlightColor = Color.FromArgb(255, 51, 153, 255);
+            colorDarkDark = Color.FromArgb(255, 105, 105, 157);
+            selectColor = Color.FromArgb(255, 0, 120, 215);
 
             // LIST to keep Undo Redo Datas
             cvData = new List<int[]>();
@@ -425,7 +425,7 @@ namespace WhichSide
             foreach (var t in textBox)
             {
                 i++;
-                if (t.Equals((TextBox)sender))
+                if (t.Equals(sender))
                     break;
             }
             if (i < 0) return;
@@ -468,7 +468,7 @@ namespace WhichSide
             }
             if (placeMode == 3 || placeMode == 4)
             {
-                toolStripButton[8].Enabled = textBox[currentIndex].Text.Equals(String.Empty) ? true : false;
+                toolStripButton[8].Enabled = textBox[currentIndex].Text.Equals(String.Empty);
             }
             else if (placeMode == 1) // when place a number
             {
@@ -497,7 +497,7 @@ namespace WhichSide
                     else
                     {
                         checkBox[j].Enabled = true;
-                        checkBox[j].Checked = (ab[j] == 1) ? true : false;
+                        checkBox[j].Checked = ab[j] == 1;
                     }
                 }
 
@@ -511,9 +511,9 @@ namespace WhichSide
                     if (checkBox[j].Enabled && (checkBox[j].Checked))
                         chk0 = false;
                 }
-                checkBox[4].Enabled = chk ? true : false;
-                checkBox[4].Checked = chk ? false : true;
-                checkBox[5].Enabled = chk0 ? false : true;
+                checkBox[4].Enabled = chk;
+                checkBox[4].Checked = !chk;
+                checkBox[5].Enabled = !chk0;
 
                 currentIndex = i1;
             }
@@ -580,7 +580,7 @@ namespace WhichSide
                     // updates it; the hint button (8) is enabled only on an empty cell.
                     if (placeMode == 3 || placeMode == 4)
                     {
-                        toolStripButton[8].Enabled = textBox[currentIndex].Text.Equals(String.Empty) ? true : false;
+                        toolStripButton[8].Enabled = textBox[currentIndex].Text.Equals(String.Empty);
                         if (placeMode == 3)
                             if (!toolStripStatusLabel1.Text.Equals(String.Empty))
                                 SetStatusLabel(1, "");
@@ -653,7 +653,7 @@ namespace WhichSide
                         else
                         {
                             checkBox[i].Enabled = true;
-                            checkBox[i].Checked = (ab[i] == 1) ? true : false;
+                            checkBox[i].Checked = ab[i] == 1;
                         }
                     }
 
@@ -665,9 +665,9 @@ namespace WhichSide
                         if (checkBox[i].Enabled && (checkBox[i].Checked))
                             chk0 = false;
                     }
-                    checkBox[4].Enabled = chk ? true : false;
-                    checkBox[4].Checked = chk ? false : true;
-                    checkBox[5].Enabled = chk0 ? false : true;
+                    checkBox[4].Enabled = chk;
+                    checkBox[4].Checked = !chk;
+                    checkBox[5].Enabled = !chk0;
                     currentIndex = i1;
                 }
             }
