@@ -193,16 +193,15 @@ namespace WhichSide {
             // count[v-1] tallies how many empty cells in the line list v as a candidate. Its size
             // is gridDimensionX, so candidate values must lie in 1..gridDimensionX.
             int[] count = new int[gridDimensionX];
-            // Despite its name, col holds a row number during the first loop.
-            int col = row;
+            int line = row;
             for (int i = 0; i < gridDimensionY; i++) {
                 for (int j = 0; j < count.Length; j++) {
                     count[j] = 0;
                 }
                 for (int j = 0; j < gridDimensionX; j++) {
-                    if (currentData[j, col].Equals(string.Empty)) {
+                    if (currentData[j, line].Equals(string.Empty)) {
                         slist.Clear();
-                        slist = GetValueToUse(j, col);
+                        slist = GetValueToUse(j, line);
                         for (int k = 0; k < slist.Count; k++) {
                             count[int.Parse(slist[k]) - 1]++;
                         }
@@ -214,8 +213,8 @@ namespace WhichSide {
                     if (count[j] == 1) {
                         result = (j + 1).ToString();
                         for (int k = 0; k < gridDimensionX; k++) {
-                            if (currentData[k, col].Equals(string.Empty) && GetValueToUse(k, col).Contains(result)) {
-                                currentIndex = k + col * gridDimensionX;
+                            if (currentData[k, line].Equals(string.Empty) && GetValueToUse(k, line).Contains(result)) {
+                                currentIndex = k + line * gridDimensionX;
                                 break;
                             }
                         }
@@ -226,9 +225,9 @@ namespace WhichSide {
                 if (found) {
                     break;
                 } else {
-                    col++;
-                    if (col == gridDimensionY) {
-                        col = 0;
+                    line++;
+                    if (line == gridDimensionY) {
+                        line = 0;
                     }
                 }
             }
@@ -236,7 +235,7 @@ namespace WhichSide {
             if (found || gridDimensionY == 1) {
                 return result;
             }
-            col = orgCol;
+            line = orgCol;
             for (int i = 0; i < gridDimensionX; i++) {
                 // This reuses count, sized by gridDimensionX, for columns. That assumes the value
                 // range still fits when the column length differs.
@@ -244,9 +243,9 @@ namespace WhichSide {
                     count[j] = 0;
                 }
                 for (int j = 0; j < gridDimensionY; j++) {
-                    if (currentData[col, j].Equals(string.Empty)) {
+                    if (currentData[line, j].Equals(string.Empty)) {
                         slist.Clear();
-                        slist = GetValueToUse(col, j);
+                        slist = GetValueToUse(line, j);
                         for (int k = 0; k < slist.Count; k++) {
                             count[int.Parse(slist[k]) - 1]++;
                         }
@@ -256,8 +255,8 @@ namespace WhichSide {
                     if (count[j] == 1) {
                         result = (j + 1).ToString();
                         for (int k = 0; k < gridDimensionY; k++) {
-                            if (currentData[col, k].Equals(string.Empty) && GetValueToUse(col, k).Contains(result)) {
-                                currentIndex = col + k * gridDimensionX;
+                            if (currentData[line, k].Equals(string.Empty) && GetValueToUse(line, k).Contains(result)) {
+                                currentIndex = line + k * gridDimensionX;
                                 break;
                             }
                         }
@@ -268,9 +267,9 @@ namespace WhichSide {
                 if (found) {
                     break;
                 } else {
-                    col++;
-                    if (col == gridDimensionX) {
-                        col = 0;
+                    line++;
+                    if (line == gridDimensionX) {
+                        line = 0;
                     }
                 }
             }
@@ -311,45 +310,45 @@ namespace WhichSide {
             }
             int arrowIndexWithOffset = col + row * gridDimensionX;
             bool result = true;
-            // Neighbours that hold or could hold value-1 or value+1 are sorted by side. The X
-            // lists collect cells before col and the Y lists collect cells after it. An empty cell
-            // may land in both a Smaller list and a Bigger list.
-            List<int> listSmallerX = new List<int>();
-            List<int> listBiggerX = new List<int>();
-            List<int> listSmallerY = new List<int>();
-            List<int> listBiggerY = new List<int>();
-            List<string> tempUsedValues = new List<string>();
+            // Neighbours that hold or could hold value-1 or value+1 are sorted by side. The Before
+            // lists collect cells before col and the After lists collect cells after it. An empty
+            // cell may land in both a Smaller list and a Bigger list.
+            List<int> listSmallerBefore = new List<int>();
+            List<int> listBiggerBefore = new List<int>();
+            List<int> listSmallerAfter = new List<int>();
+            List<int> listBiggerAfter = new List<int>();
+            List<string> valuesToUse = new List<string>();
             for (int i = 0; i < gridDimensionX; i++) {
                 if (i == col) {
                     continue;
                 }
                 if (currentData[i, row].Equals((value - 1).ToString())) {
                     if (i < col) {
-                        listSmallerX.Add(i);
+                        listSmallerBefore.Add(i);
                     } else {
-                        listSmallerY.Add(i);
+                        listSmallerAfter.Add(i);
                     }
                 } else if (currentData[i, row].Equals((value + 1).ToString())) {
                     if (i < col) {
-                        listBiggerX.Add(i);
+                        listBiggerBefore.Add(i);
                     } else {
-                        listBiggerY.Add(i);
+                        listBiggerAfter.Add(i);
                     }
                 } else if (currentData[i, row].Equals(string.Empty)) {
-                    tempUsedValues = GetValueToUse(i, row);
-                    for (int j = 0; j < tempUsedValues.Count; j++) {
-                        if (tempUsedValues[j].Equals((value - 1).ToString())) {
+                    valuesToUse = GetValueToUse(i, row);
+                    for (int j = 0; j < valuesToUse.Count; j++) {
+                        if (valuesToUse[j].Equals((value - 1).ToString())) {
                             if (i < col) {
-                                listSmallerX.Add(i);
+                                listSmallerBefore.Add(i);
                             } else {
-                                listSmallerY.Add(i);
+                                listSmallerAfter.Add(i);
                             }
                         }
-                        if (tempUsedValues[j].Equals((value + 1).ToString())) {
+                        if (valuesToUse[j].Equals((value + 1).ToString())) {
                             if (i < col) {
-                                listBiggerX.Add(i);
+                                listBiggerBefore.Add(i);
                             } else {
-                                listBiggerY.Add(i);
+                                listBiggerAfter.Add(i);
                             }
                         }
                     }
@@ -358,24 +357,24 @@ namespace WhichSide {
             // Arrows on both sides: this cell needs a value-1 partner on one side and a value+1
             // partner on the other. If neither pairing exists, the value is rejected.
             if (arrowIndex[arrowIndexWithOffset][0] * arrowIndex[arrowIndexWithOffset][1] != 0) {
-                if (listSmallerX.Count * listBiggerY.Count == 0 && listSmallerY.Count * listBiggerX.Count == 0) {
+                if (listSmallerBefore.Count * listBiggerAfter.Count == 0 && listSmallerAfter.Count * listBiggerBefore.Count == 0) {
                     result = false;
                 } else {
-                    bool found, foundX = listSmallerX.Count * listBiggerY.Count != 0, foundY = listSmallerY.Count * listBiggerX.Count != 0;
+                    bool found, foundX = listSmallerBefore.Count * listBiggerAfter.Count != 0, foundY = listSmallerAfter.Count * listBiggerBefore.Count != 0;
                     // A pairing is refuted when no left cell carries a right arrow or no right
                     // cell carries a left arrow; the value stays while one pairing holds.
-                    if (listSmallerX.Count * listBiggerY.Count != 0) {
+                    if (listSmallerBefore.Count * listBiggerAfter.Count != 0) {
                         found = true;
-                        for (int i = 0; i < listSmallerX.Count; i++) {
-                            if (arrowIndex[listSmallerX[i] + row * gridDimensionX][1] != 0) {
+                        for (int i = 0; i < listSmallerBefore.Count; i++) {
+                            if (arrowIndex[listSmallerBefore[i] + row * gridDimensionX][1] != 0) {
                                 found = false;
                                 break;
                             }
                         }
                         if (!found) {
                             found = true;
-                            for (int i = 0; i < listBiggerY.Count; i++) {
-                                if (arrowIndex[listBiggerY[i] + row * gridDimensionX][0] != 0) {
+                            for (int i = 0; i < listBiggerAfter.Count; i++) {
+                                if (arrowIndex[listBiggerAfter[i] + row * gridDimensionX][0] != 0) {
                                     found = false;
                                     break;
                                 }
@@ -385,18 +384,18 @@ namespace WhichSide {
                             foundX = false;
                         }
                     }
-                    if (listSmallerY.Count * listBiggerX.Count != 0) {
+                    if (listSmallerAfter.Count * listBiggerBefore.Count != 0) {
                         found = true;
-                        for (int i = 0; i < listBiggerX.Count; i++) {
-                            if (arrowIndex[listBiggerX[i] + row * gridDimensionX][1] != 0) {
+                        for (int i = 0; i < listBiggerBefore.Count; i++) {
+                            if (arrowIndex[listBiggerBefore[i] + row * gridDimensionX][1] != 0) {
                                 found = false;
                                 break;
                             }
                         }
                         if (!found) {
                             found = true;
-                            for (int i = 0; i < listSmallerY.Count; i++) {
-                                if (arrowIndex[listSmallerY[i] + row * gridDimensionX][0] != 0) {
+                            for (int i = 0; i < listSmallerAfter.Count; i++) {
+                                if (arrowIndex[listSmallerAfter[i] + row * gridDimensionX][0] != 0) {
                                     found = false;
                                     break;
                                 }
@@ -413,8 +412,8 @@ namespace WhichSide {
             } else if (arrowIndex[arrowIndexWithOffset][0] != 0 && arrowIndex[arrowIndexWithOffset][1] == 0) {
                 bool okay = true;
                 if (value == 1) {
-                    for (int i = 0; i < listBiggerX.Count; i++) {
-                        if (arrowIndex[listBiggerX[i] + row * gridDimensionX][1] != 0) {
+                    for (int i = 0; i < listBiggerBefore.Count; i++) {
+                        if (arrowIndex[listBiggerBefore[i] + row * gridDimensionX][1] != 0) {
                             okay = false;
                             break;
                         }
@@ -423,8 +422,8 @@ namespace WhichSide {
                         result = false;
                     }
                 } else if (value == gridDimensionX) {
-                    for (int i = 0; i < listSmallerX.Count; i++) {
-                        if (arrowIndex[listSmallerX[i] + row * gridDimensionX][1] != 0) {
+                    for (int i = 0; i < listSmallerBefore.Count; i++) {
+                        if (arrowIndex[listSmallerBefore[i] + row * gridDimensionX][1] != 0) {
                             okay = false;
                             break;
                         }
@@ -432,17 +431,17 @@ namespace WhichSide {
                     if (okay) {
                         result = false;
                     }
-                } else if (listSmallerX.Count * listBiggerX.Count == 0) {
+                } else if (listSmallerBefore.Count * listBiggerBefore.Count == 0) {
                     result = false;
                 } else {
-                    for (int i = 0; i < listSmallerX.Count; i++) {
-                        if (arrowIndex[listSmallerX[i] + row * gridDimensionX][1] != 0) {
+                    for (int i = 0; i < listSmallerBefore.Count; i++) {
+                        if (arrowIndex[listSmallerBefore[i] + row * gridDimensionX][1] != 0) {
                             bool foundX = true;
-                            if (arrowIndex[listSmallerX[i] + row * gridDimensionX][0] != 0) {
+                            if (arrowIndex[listSmallerBefore[i] + row * gridDimensionX][0] != 0) {
                                 // A left cell with arrows on both sides is skipped as a partner if
                                 // value-2 already sits to its right. In that case its other arrow
                                 // is taken.
-                                for (int j = listSmallerX[i] + 1; j < gridDimensionX; j++) {
+                                for (int j = listSmallerBefore[i] + 1; j < gridDimensionX; j++) {
                                     if (currentData[j, row].Equals((value - 2).ToString())) {
                                         foundX = false;
                                         break;
@@ -457,11 +456,11 @@ namespace WhichSide {
                     }
                     if (!okay) {
                         okay = true;
-                        for (int i = 0; i < listBiggerX.Count; i++) {
-                            if (arrowIndex[listBiggerX[i] + row * gridDimensionX][1] != 0) {
+                        for (int i = 0; i < listBiggerBefore.Count; i++) {
+                            if (arrowIndex[listBiggerBefore[i] + row * gridDimensionX][1] != 0) {
                                 bool foundY = true;
-                                if (arrowIndex[listBiggerX[i] + row * gridDimensionX][0] != 0) {
-                                    for (int j = listBiggerX[i] + 1; j < gridDimensionX; j++) {
+                                if (arrowIndex[listBiggerBefore[i] + row * gridDimensionX][0] != 0) {
+                                    for (int j = listBiggerBefore[i] + 1; j < gridDimensionX; j++) {
                                         if (currentData[j, row].Equals((value + 2).ToString())) {
                                             foundY = false;
                                             break;
@@ -482,8 +481,8 @@ namespace WhichSide {
             } else if (arrowIndex[arrowIndexWithOffset][0] == 0 && arrowIndex[arrowIndexWithOffset][1] != 0) {
                 bool okay = true;
                 if (value == 1) {
-                    for (int i = 0; i < listBiggerY.Count; i++) {
-                        if (arrowIndex[listBiggerY[i] + row * gridDimensionX][0] != 0) {
+                    for (int i = 0; i < listBiggerAfter.Count; i++) {
+                        if (arrowIndex[listBiggerAfter[i] + row * gridDimensionX][0] != 0) {
                             okay = false;
                             break;
                         }
@@ -492,8 +491,8 @@ namespace WhichSide {
                         result = false;
                     }
                 } else if (value == gridDimensionX) {
-                    for (int i = 0; i < listSmallerY.Count; i++) {
-                        if (arrowIndex[listSmallerY[i] + row * gridDimensionX][0] != 0) {
+                    for (int i = 0; i < listSmallerAfter.Count; i++) {
+                        if (arrowIndex[listSmallerAfter[i] + row * gridDimensionX][0] != 0) {
                             okay = false;
                             break;
                         }
@@ -501,14 +500,14 @@ namespace WhichSide {
                     if (okay) {
                         result = false;
                     }
-                } else if (listSmallerY.Count * listBiggerY.Count == 0) {
+                } else if (listSmallerAfter.Count * listBiggerAfter.Count == 0) {
                     result = false;
                 } else {
-                    for (int i = 0; i < listSmallerY.Count; i++) {
-                        if (arrowIndex[listSmallerY[i] + row * gridDimensionX][0] != 0) {
+                    for (int i = 0; i < listSmallerAfter.Count; i++) {
+                        if (arrowIndex[listSmallerAfter[i] + row * gridDimensionX][0] != 0) {
                             bool foundX = true;
-                            if (arrowIndex[listSmallerY[i] + row * gridDimensionX][1] != 0) {
-                                for (int j = 0; j < listSmallerY[i]; j++) {
+                            if (arrowIndex[listSmallerAfter[i] + row * gridDimensionX][1] != 0) {
+                                for (int j = 0; j < listSmallerAfter[i]; j++) {
                                     if (currentData[j, row].Equals((value - 2).ToString())) {
                                         foundX = false;
                                         break;
@@ -523,11 +522,11 @@ namespace WhichSide {
                     }
                     if (!okay) {
                         okay = true;
-                        for (int i = 0; i < listBiggerY.Count; i++) {
-                            if (arrowIndex[listBiggerY[i] + row * gridDimensionX][0] != 0) {
+                        for (int i = 0; i < listBiggerAfter.Count; i++) {
+                            if (arrowIndex[listBiggerAfter[i] + row * gridDimensionX][0] != 0) {
                                 bool foundY = true;
-                                if (arrowIndex[listBiggerY[i] + row * gridDimensionX][1] != 0) {
-                                    for (int j = 0; j < listBiggerY[i]; j++) {
+                                if (arrowIndex[listBiggerAfter[i] + row * gridDimensionX][1] != 0) {
+                                    for (int j = 0; j < listBiggerAfter[i]; j++) {
                                         if (currentData[j, row].Equals((value + 2).ToString())) {
                                             foundY = false;
                                             break;
@@ -549,70 +548,70 @@ namespace WhichSide {
             if (!result) {
                 return false;
             }
-            listSmallerX.Clear();
-            listBiggerX.Clear();
-            listBiggerY.Clear();
-            listSmallerY.Clear();
-            tempUsedValues.Clear();
+            listSmallerBefore.Clear();
+            listBiggerBefore.Clear();
+            listBiggerAfter.Clear();
+            listSmallerAfter.Clear();
+            valuesToUse.Clear();
             // In a single-row grid the column checks are skipped after the row checks pass.
             if (gridDimensionY == 1) {
                 return result;
             }
-            // The column pass reuses the four lists. Here "X" means rows above the cell and "Y"
-            // means rows below it, with arrow slots 2 (up) and 3 (down).
+            // The column pass reuses the four lists. Here "Before" means rows above the cell and
+            // "After" means rows below it, with arrow slots 2 (up) and 3 (down).
             for (int i = 0; i < gridDimensionY; i++) {
                 if (i == row) {
                     continue;
                 }
                 if (currentData[col, i].Equals((value - 1).ToString())) {
                     if (i < row) {
-                        listSmallerX.Add(i);
+                        listSmallerBefore.Add(i);
                     } else {
-                        listSmallerY.Add(i);
+                        listSmallerAfter.Add(i);
                     }
                 } else if (currentData[col, i].Equals((value + 1).ToString())) {
                     if (i < row) {
-                        listBiggerX.Add(i);
+                        listBiggerBefore.Add(i);
                     } else {
-                        listBiggerY.Add(i);
+                        listBiggerAfter.Add(i);
                     }
                 } else if (currentData[col, i].Equals(string.Empty)) {
-                    tempUsedValues = GetValueToUse(col, i);
-                    for (int j = 0; j < tempUsedValues.Count; j++) {
-                        if (tempUsedValues[j].Equals((value - 1).ToString())) {
+                    valuesToUse = GetValueToUse(col, i);
+                    for (int j = 0; j < valuesToUse.Count; j++) {
+                        if (valuesToUse[j].Equals((value - 1).ToString())) {
                             if (i < row) {
-                                listSmallerX.Add(i);
+                                listSmallerBefore.Add(i);
                             } else {
-                                listSmallerY.Add(i);
+                                listSmallerAfter.Add(i);
                             }
                         }
-                        if (tempUsedValues[j].Equals((value + 1).ToString())) {
+                        if (valuesToUse[j].Equals((value + 1).ToString())) {
                             if (i < row) {
-                                listBiggerX.Add(i);
+                                listBiggerBefore.Add(i);
                             } else {
-                                listBiggerY.Add(i);
+                                listBiggerAfter.Add(i);
                             }
                         }
                     }
                 }
             }
             if (arrowIndex[arrowIndexWithOffset][2] * arrowIndex[arrowIndexWithOffset][3] != 0) {
-                if (listSmallerX.Count * listBiggerY.Count == 0 && listSmallerY.Count * listBiggerX.Count == 0) {
+                if (listSmallerBefore.Count * listBiggerAfter.Count == 0 && listSmallerAfter.Count * listBiggerBefore.Count == 0) {
                     result = false;
                 } else {
-                    bool found, foundX = listSmallerX.Count * listBiggerY.Count != 0, foundY = listSmallerY.Count * listBiggerX.Count != 0;
-                    if (listSmallerX.Count * listBiggerY.Count != 0) {
+                    bool found, foundX = listSmallerBefore.Count * listBiggerAfter.Count != 0, foundY = listSmallerAfter.Count * listBiggerBefore.Count != 0;
+                    if (listSmallerBefore.Count * listBiggerAfter.Count != 0) {
                         found = true;
-                        for (int i = 0; i < listSmallerX.Count; i++) {
-                            if (arrowIndex[col + listSmallerX[i] * gridDimensionX][3] != 0) {
+                        for (int i = 0; i < listSmallerBefore.Count; i++) {
+                            if (arrowIndex[col + listSmallerBefore[i] * gridDimensionX][3] != 0) {
                                 found = false;
                                 break;
                             }
                         }
                         if (!found) {
                             found = true;
-                            for (int i = 0; i < listBiggerY.Count; i++) {
-                                if (arrowIndex[col + listBiggerY[i] * gridDimensionX][2] != 0) {
+                            for (int i = 0; i < listBiggerAfter.Count; i++) {
+                                if (arrowIndex[col + listBiggerAfter[i] * gridDimensionX][2] != 0) {
                                     found = false;
                                     break;
                                 }
@@ -622,18 +621,18 @@ namespace WhichSide {
                             foundX = false;
                         }
                     }
-                    if (listSmallerY.Count * listBiggerX.Count != 0) {
+                    if (listSmallerAfter.Count * listBiggerBefore.Count != 0) {
                         found = true;
-                        for (int i = 0; i < listBiggerX.Count; i++) {
-                            if (arrowIndex[col + listBiggerX[i] * gridDimensionX][3] != 0) {
+                        for (int i = 0; i < listBiggerBefore.Count; i++) {
+                            if (arrowIndex[col + listBiggerBefore[i] * gridDimensionX][3] != 0) {
                                 found = false;
                                 break;
                             }
                         }
                         if (!found) {
                             found = true;
-                            for (int i = 0; i < listSmallerY.Count; i++) {
-                                if (arrowIndex[col + listSmallerY[i] * gridDimensionX][2] != 0) {
+                            for (int i = 0; i < listSmallerAfter.Count; i++) {
+                                if (arrowIndex[col + listSmallerAfter[i] * gridDimensionX][2] != 0) {
                                     found = false;
                                     break;
                                 }
@@ -650,8 +649,8 @@ namespace WhichSide {
             } else if (arrowIndex[arrowIndexWithOffset][2] != 0 && arrowIndex[arrowIndexWithOffset][3] == 0) {
                 bool okay = true;
                 if (value == 1) {
-                    for (int i = 0; i < listBiggerX.Count; i++) {
-                        if (arrowIndex[col + listBiggerX[i] * gridDimensionX][3] != 0) {
+                    for (int i = 0; i < listBiggerBefore.Count; i++) {
+                        if (arrowIndex[col + listBiggerBefore[i] * gridDimensionX][3] != 0) {
                             okay = false;
                             break;
                         }
@@ -660,8 +659,8 @@ namespace WhichSide {
                         result = false;
                     }
                 } else if (value == gridDimensionX) {
-                    for (int i = 0; i < listSmallerX.Count; i++) {
-                        if (arrowIndex[col + listSmallerX[i] * gridDimensionX][3] != 0) {
+                    for (int i = 0; i < listSmallerBefore.Count; i++) {
+                        if (arrowIndex[col + listSmallerBefore[i] * gridDimensionX][3] != 0) {
                             okay = false;
                             break;
                         }
@@ -669,14 +668,14 @@ namespace WhichSide {
                     if (okay) {
                         result = false;
                     }
-                } else if (listSmallerX.Count * listBiggerX.Count == 0) {
+                } else if (listSmallerBefore.Count * listBiggerBefore.Count == 0) {
                     result = false;
                 } else {
-                    for (int i = 0; i < listSmallerX.Count; i++) {
-                        if (arrowIndex[col + listSmallerX[i] * gridDimensionX][3] != 0) {
+                    for (int i = 0; i < listSmallerBefore.Count; i++) {
+                        if (arrowIndex[col + listSmallerBefore[i] * gridDimensionX][3] != 0) {
                             bool foundX = true;
-                            if (arrowIndex[col + listSmallerX[i] * gridDimensionX][2] != 0) {
-                                for (int j = listSmallerX[i] + 1; j < gridDimensionY; j++) {
+                            if (arrowIndex[col + listSmallerBefore[i] * gridDimensionX][2] != 0) {
+                                for (int j = listSmallerBefore[i] + 1; j < gridDimensionY; j++) {
                                     if (currentData[col, j].Equals((value - 2).ToString())) {
                                         foundX = false;
                                         break;
@@ -691,11 +690,11 @@ namespace WhichSide {
                     }
                     if (!okay) {
                         okay = true;
-                        for (int i = 0; i < listBiggerX.Count; i++) {
-                            if (arrowIndex[col + listBiggerX[i] * gridDimensionX][3] != 0) {
+                        for (int i = 0; i < listBiggerBefore.Count; i++) {
+                            if (arrowIndex[col + listBiggerBefore[i] * gridDimensionX][3] != 0) {
                                 bool foundY = true;
-                                if (arrowIndex[col + listBiggerX[i] * gridDimensionX][2] != 0) {
-                                    for (int j = listBiggerX[i] + 1; j < gridDimensionY; j++) {
+                                if (arrowIndex[col + listBiggerBefore[i] * gridDimensionX][2] != 0) {
+                                    for (int j = listBiggerBefore[i] + 1; j < gridDimensionY; j++) {
                                         if (currentData[col, j].Equals((value + 2).ToString())) {
                                             foundY = false;
                                             break;
@@ -716,8 +715,8 @@ namespace WhichSide {
             } else if (arrowIndex[arrowIndexWithOffset][2] == 0 && arrowIndex[arrowIndexWithOffset][3] != 0) {
                 bool okay = true;
                 if (value == 1) {
-                    for (int i = 0; i < listBiggerY.Count; i++) {
-                        if (arrowIndex[col + listBiggerY[i] * gridDimensionX][2] != 0) {
+                    for (int i = 0; i < listBiggerAfter.Count; i++) {
+                        if (arrowIndex[col + listBiggerAfter[i] * gridDimensionX][2] != 0) {
                             okay = false;
                             break;
                         }
@@ -726,8 +725,8 @@ namespace WhichSide {
                         result = false;
                     }
                 } else if (value == gridDimensionX) {
-                    for (int i = 0; i < listSmallerY.Count; i++) {
-                        if (arrowIndex[col + listSmallerY[i] * gridDimensionX][2] != 0) {
+                    for (int i = 0; i < listSmallerAfter.Count; i++) {
+                        if (arrowIndex[col + listSmallerAfter[i] * gridDimensionX][2] != 0) {
                             okay = false;
                             break;
                         }
@@ -735,14 +734,14 @@ namespace WhichSide {
                     if (okay) {
                         result = false;
                     }
-                } else if (listSmallerY.Count * listBiggerY.Count == 0) {
+                } else if (listSmallerAfter.Count * listBiggerAfter.Count == 0) {
                     result = false;
                 } else {
-                    for (int i = 0; i < listSmallerY.Count; i++) {
-                        if (arrowIndex[col + listSmallerY[i] * gridDimensionX][2] != 0) {
+                    for (int i = 0; i < listSmallerAfter.Count; i++) {
+                        if (arrowIndex[col + listSmallerAfter[i] * gridDimensionX][2] != 0) {
                             bool foundX = true;
-                            if (arrowIndex[col + listSmallerY[i] * gridDimensionX][3] != 0) {
-                                for (int j = 0; j < listSmallerY[i]; j++) {
+                            if (arrowIndex[col + listSmallerAfter[i] * gridDimensionX][3] != 0) {
+                                for (int j = 0; j < listSmallerAfter[i]; j++) {
                                     if (currentData[col, j].Equals((value - 2).ToString())) {
                                         foundX = false;
                                         break;
@@ -757,11 +756,11 @@ namespace WhichSide {
                     }
                     if (!okay) {
                         okay = true;
-                        for (int i = 0; i < listBiggerY.Count; i++) {
-                            if (arrowIndex[col + listBiggerY[i] * gridDimensionX][2] != 0) {
+                        for (int i = 0; i < listBiggerAfter.Count; i++) {
+                            if (arrowIndex[col + listBiggerAfter[i] * gridDimensionX][2] != 0) {
                                 bool foundY = true;
-                                if (arrowIndex[col + listBiggerY[i] * gridDimensionX][3] != 0) {
-                                    for (int j = 0; j < listBiggerY[i]; j++) {
+                                if (arrowIndex[col + listBiggerAfter[i] * gridDimensionX][3] != 0) {
+                                    for (int j = 0; j < listBiggerAfter[i]; j++) {
                                         if (currentData[col, j].Equals((value + 2).ToString())) {
                                             foundY = false;
                                             break;
@@ -780,11 +779,11 @@ namespace WhichSide {
                     }
                 }
             }
-            listSmallerX.Clear();
-            listBiggerX.Clear();
-            listBiggerY.Clear();
-            listSmallerY.Clear();
-            tempUsedValues.Clear();
+            listSmallerBefore.Clear();
+            listBiggerBefore.Clear();
+            listBiggerAfter.Clear();
+            listSmallerAfter.Clear();
+            valuesToUse.Clear();
             return result;
         }
 
@@ -823,12 +822,11 @@ namespace WhichSide {
         private List<string> GetUsedValuesB(int col, int row, string[,] tempdata) {
             List<string> result = new List<string>();
             // This is the top-left corner of the block of blockLength cells holding the cell. For
-            // example, with blockLength 3, row 4 and col 7, it starts at row 3 and col 6. The
-            // variable names are swapped: xOffset holds the row and yOffset holds the column.
-            int xOffset = blockLength * (row / blockLength);
-            int yOffset = blockLength * (col / blockLength);
-            for (int j = xOffset; j < xOffset + blockLength; j++) {
-                for (int i = yOffset; i < yOffset + blockLength; i++) {
+            // example, with blockLength 3, row 4 and col 7, it starts at row 3 and col 6.
+            int yOffset = blockLength * (row / blockLength);
+            int xOffset = blockLength * (col / blockLength);
+            for (int j = yOffset; j < yOffset + blockLength; j++) {
+                for (int i = xOffset; i < xOffset + blockLength; i++) {
                     // The cell itself is excluded. Empty strings from blank cells are not filtered
                     // here, unlike the row and column versions.
                     if (i + j * gridDimensionX != col + row * gridDimensionX) {

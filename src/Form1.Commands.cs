@@ -754,11 +754,11 @@ namespace WhichSide
                 // pattern for generation.
                 List<Point> initialPattern = GetInitialPattern();
                 this.nonEmpty = 0;
-                bool nonSelect = false;
+                bool isSelected = false;
                 for (int i = 0; i < this.backColor.Length; i++) {
                     if (this.backColor[i] == 1) {
-                        if (!nonSelect) {
-                            nonSelect = true;
+                        if (!isSelected) {
+                            isSelected = true;
                         }
                         this.nonEmpty++;
                     }
@@ -766,7 +766,7 @@ namespace WhichSide
 
                 // With nothing marked, pattern entry is cancelled and the setup controls are
                 // enabled again. checkBox1 is only for a square grid 9 cells wide.
-                if (!nonSelect) {
+                if (!isSelected) {
                     this.toolStripComboBox1.Enabled = true;
                     this.groupBox1.Enabled = true;
                     this.groupBox2.Enabled = false;

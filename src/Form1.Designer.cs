@@ -147,7 +147,7 @@ namespace WhichSide {
       // ヒント
       this.toolStripButton[ 8 ].Image = ((System.Drawing.Image)(resources.GetObject("ヒントToolStripMenuItem.Image")));
       this.toolStripButton[ 8 ].ImageTransparentColor = System.Drawing.Color.Magenta;
-      this.toolStripButton[ 8 ].Name = "toolStripButton10";
+      this.toolStripButton[ 8 ].Name = "toolStripButton8";
       this.toolStripButton[ 8 ].Size = new System.Drawing.Size( 48, 22 );
       this.toolStripButton[ 8 ].ToolTipText = "ヒント";
       this.toolStripButton[ 8 ].Click += new System.EventHandler( this.toolStripButton8_Click );
@@ -158,7 +158,7 @@ namespace WhichSide {
       // 中止
       this.toolStripButton[ 9 ].Image = ((System.Drawing.Image)(resources.GetObject("中止ToolStripMenuItem.Image")));
       this.toolStripButton[ 9 ].ImageTransparentColor = System.Drawing.Color.White;
-      this.toolStripButton[ 9 ].Name = "toolStripButton7";
+      this.toolStripButton[ 9 ].Name = "toolStripButton9";
       this.toolStripButton[ 9 ].Size = new System.Drawing.Size( 48, 22 );
       this.toolStripButton[ 9 ].ToolTipText = "中止";
       this.toolStripButton[ 9 ].Enabled = false;

@@ -450,17 +450,17 @@ namespace WhichSide {
 		{
 			changeDimension = false;
 			bool isAllFill = true;
-			// Despite its name, this becomes true as soon as any non-read-only cell holds text.
-			bool isAllReadOnly = false;
+			// This becomes true as soon as any non-read-only cell holds text.
+			bool isEntered = false;
 			for( int i = 0; i < gridDimensionX*gridDimensionY; i++ ) {
 				if( textBox[i].Text.Equals(string.Empty) )
 					isAllFill = false;
 				else
 				{
 					if( isReadOnly[i] == false )
-						isAllReadOnly = true;
+						isEntered = true;
 				}
-				if( isAllFill == false && isAllReadOnly == true)
+				if( isAllFill == false && isEntered == true)
 					break;
 			}
 
@@ -475,11 +475,11 @@ namespace WhichSide {
 						buttonEnabled.Add(i);
 					else if(i == 6)
 					{
-						if( isAllReadOnly == true )
+						if( isEntered == true )
 							buttonEnabled.Add(i);
 					}else if(i == 5)
 					{
-						if( placeMode != 4 || isAllReadOnly == false )
+						if( placeMode != 4 || isEntered == false )
 							buttonEnabled.Add(i);
 					}else if( i < 5 && i > 2 && isAllFill == false)
 						buttonEnabled.Add(i);

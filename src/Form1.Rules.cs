@@ -16,7 +16,7 @@ namespace WhichSide
 
             string returnValue = string.Empty;
             int _index = this.currentIndex - 1;
-            int startX, startY, currentIndex;
+            int startX, startY, neighbourIndex;
             bool isValue1, isValue2;
 
             for (int j = 0; j < this.gridDimensionX * this.gridDimensionY; j++)
@@ -36,17 +36,17 @@ namespace WhichSide
                 // Index of the cell to the right of (startX, startY). When startX is 0 this is the
                 // second column, so the arrow checks below always read the second-column cell
                 // whether the scan sits in column 0 or 1.
-                currentIndex = startX + 1 + startY * this.gridDimensionX;
+                neighbourIndex = startX + 1 + startY * this.gridDimensionX;
 
                 // Left-edge pair: the second-column cell carries arrow flag [0] == 1, reached
-                // either from column 0 through currentIndex or from column 1 directly through
+                // either from column 0 through neighbourIndex or from column 1 directly through
                 // _index.
-                if ((startX == 0 && this.arrowIndex[currentIndex][0] == 1)
+                if ((startX == 0 && this.arrowIndex[neighbourIndex][0] == 1)
                     || (startX == 1 && this.arrowIndex[_index][0] == 1))
                 {
                     // Continues only when that cell has no [1] flag and not both of [2] and [3];
                     // the product is zero when either flag is zero.
-                    if ((startX == 0 && this.arrowIndex[currentIndex][1] == 0 && this.arrowIndex[currentIndex][2] * this.arrowIndex[currentIndex][3] == 0) ||
+                    if ((startX == 0 && this.arrowIndex[neighbourIndex][1] == 0 && this.arrowIndex[neighbourIndex][2] * this.arrowIndex[neighbourIndex][3] == 0) ||
                         (startX == 1 && this.arrowIndex[_index][1] == 0 && this.arrowIndex[_index][2] * this.arrowIndex[_index][3] == 0))
                     {
                         // Both edge cells empty: the pair can only hold the chain ends 1 and
@@ -68,9 +68,9 @@ namespace WhichSide
                             {
                                 returnValue = "1";
 
-                                // The hint always targets the second-column cell: currentIndex
+                                // The hint always targets the second-column cell: neighbourIndex
                                 // when scanning column 0, _index when scanning column 1.
-                                this.currentIndex = (startX == 0 ? currentIndex : _index);
+                                this.currentIndex = (startX == 0 ? neighbourIndex : _index);
 
                                 break;
                             }
@@ -78,7 +78,7 @@ namespace WhichSide
                             {
                                 returnValue = maxValue;
 
-                                this.currentIndex = (startX == 0 ? currentIndex : _index);
+                                this.currentIndex = (startX == 0 ? neighbourIndex : _index);
 
                                 break;
                             }
@@ -134,7 +134,7 @@ namespace WhichSide
                             returnValue = (int.Parse(this.currentData[0, startY]) + 1).ToString();
 
                             // Hint goes to column 1, the same target as the end-value case above.
-                            this.currentIndex = (startX == 0 ? currentIndex : _index);
+                            this.currentIndex = (startX == 0 ? neighbourIndex : _index);
 
                             break;
                         }
@@ -143,7 +143,7 @@ namespace WhichSide
                         {
                             returnValue = (int.Parse(this.currentData[0, startY]) - 1).ToString();
 
-                            this.currentIndex = (startX == 0 ? currentIndex : _index);
+                            this.currentIndex = (startX == 0 ? neighbourIndex : _index);
 
                             break;
                         }
@@ -153,15 +153,15 @@ namespace WhichSide
                 // Index of the cell to the left, used when the scan sits in the last column to
                 // reach the gridDimensionX - 2 column; it is only read when startX is the last
                 // column.
-                currentIndex = startX - 1 + startY * this.gridDimensionX;
+                neighbourIndex = startX - 1 + startY * this.gridDimensionX;
 
                 // Right-edge pair mirrors the left edge: the gridDimensionX - 2 column cell
                 // carries flag [1] == 1.
                 if ((startX == (this.gridDimensionX - 2) && this.arrowIndex[_index][1] == 1) ||
-                    (startX == (this.gridDimensionX - 1) && this.arrowIndex[currentIndex][1] == 1))
+                    (startX == (this.gridDimensionX - 1) && this.arrowIndex[neighbourIndex][1] == 1))
                 {
                     if ((startX == (this.gridDimensionX - 2) && this.arrowIndex[_index][0] == 0 && this.arrowIndex[_index][2] * this.arrowIndex[_index][3] == 0) ||
-                        (startX == (this.gridDimensionX - 1) && this.arrowIndex[currentIndex][0] == 0 && this.arrowIndex[currentIndex][2] * this.arrowIndex[currentIndex][3] == 0))
+                        (startX == (this.gridDimensionX - 1) && this.arrowIndex[neighbourIndex][0] == 0 && this.arrowIndex[neighbourIndex][2] * this.arrowIndex[neighbourIndex][3] == 0))
                     {
                         if (this.currentData[this.gridDimensionX - 2, startY].Equals(string.Empty) && this.currentData[this.gridDimensionX - 1, startY].Equals(string.Empty))
                         {
@@ -179,7 +179,7 @@ namespace WhichSide
                                 returnValue = "1";
 
                                 // Target is the gridDimensionX - 2 column cell in both branches.
-                                this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : currentIndex);
+                                this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : neighbourIndex);
 
                                 break;
                             }
@@ -187,7 +187,7 @@ namespace WhichSide
                             {
                                 returnValue = maxValue;
 
-                                this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : currentIndex);
+                                this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : neighbourIndex);
 
                                 break;
                             }
@@ -239,7 +239,7 @@ namespace WhichSide
                         {
                             returnValue = (int.Parse(this.currentData[this.gridDimensionX - 1, startY]) + 1).ToString();
 
-                            this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : currentIndex);
+                            this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : neighbourIndex);
 
                             break;
                         }
@@ -248,7 +248,7 @@ namespace WhichSide
                         {
                             returnValue = (int.Parse(this.currentData[this.gridDimensionX - 1, startY]) - 1).ToString();
 
-                            this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : currentIndex);
+                            this.currentIndex = (startX == (this.gridDimensionX - 2) ? _index : neighbourIndex);
 
                             break;
                         }
@@ -260,16 +260,16 @@ namespace WhichSide
                 {
                     // Index of the cell below, used from row 0 to reach row 1; it is only read
                     // when startY is 0.
-                    currentIndex = startX + (startY + 1) * this.gridDimensionX;
+                    neighbourIndex = startX + (startY + 1) * this.gridDimensionX;
 
                     // Top-edge pair: the row-1 cell carries a non-zero [2] flag. This mirrors the
                     // left edge with the [2]/[3] and [0]/[1] flag pairs swapped.
-                    if ((startY == 0 && this.arrowIndex[currentIndex][2] != 0) ||
+                    if ((startY == 0 && this.arrowIndex[neighbourIndex][2] != 0) ||
                     (startY == 1 && this.arrowIndex[_index][2] != 0))
                     {
                         // The first && group has no parentheses of its own, but && binds tighter
                         // than ||, so it groups the same way as the second line.
-                        if (startY == 0 && this.arrowIndex[currentIndex][3] == 0 && this.arrowIndex[currentIndex][0] * this.arrowIndex[currentIndex][1] == 0 ||
+                        if (startY == 0 && this.arrowIndex[neighbourIndex][3] == 0 && this.arrowIndex[neighbourIndex][0] * this.arrowIndex[neighbourIndex][1] == 0 ||
                             (startY == 1 && this.arrowIndex[_index][3] == 0 && this.arrowIndex[_index][0] * this.arrowIndex[_index][1] == 0))
                         {
                             if (this.currentData[startX, 0].Equals(string.Empty) && this.currentData[startX, 1].Equals(string.Empty))
@@ -287,7 +287,7 @@ namespace WhichSide
                                 {
                                     returnValue = "1";
 
-                                    this.currentIndex = (startY == 0 ? currentIndex : _index);
+                                    this.currentIndex = (startY == 0 ? neighbourIndex : _index);
 
                                     break;
                                 }
@@ -295,7 +295,7 @@ namespace WhichSide
                                 {
                                     returnValue = maxValue;
 
-                                    this.currentIndex = (startY == 0 ? currentIndex : _index);
+                                    this.currentIndex = (startY == 0 ? neighbourIndex : _index);
 
                                     break;
                                 }
@@ -341,7 +341,7 @@ namespace WhichSide
                             {
                                 returnValue = (int.Parse(this.currentData[startX, 0]) + 1).ToString();
 
-                                this.currentIndex = (startY == 0 ? currentIndex : _index);
+                                this.currentIndex = (startY == 0 ? neighbourIndex : _index);
 
                                 break;
                             }
@@ -350,7 +350,7 @@ namespace WhichSide
                             {
                                 returnValue = (int.Parse(this.currentData[startX, 0]) - 1).ToString();
 
-                                this.currentIndex = (startY == 0 ? currentIndex : _index);
+                                this.currentIndex = (startY == 0 ? neighbourIndex : _index);
 
                                 break;
                             }
@@ -359,14 +359,14 @@ namespace WhichSide
 
                     // Index of the cell above, used from the last row to reach row gridDimensionY
                     // - 2; it is only read when startY is the last row.
-                    currentIndex = startX + (startY - 1) * this.gridDimensionX;
+                    neighbourIndex = startX + (startY - 1) * this.gridDimensionX;
 
                     // Bottom-edge pair, the mirror of the top edge using flag [3].
                     if ((startY == this.gridDimensionY - 2 && this.arrowIndex[_index][3] != 0) ||
-                        (startY == this.gridDimensionY - 1 && this.arrowIndex[currentIndex][3] != 0))
+                        (startY == this.gridDimensionY - 1 && this.arrowIndex[neighbourIndex][3] != 0))
                     {
                         if ((startY == this.gridDimensionY - 2 && this.arrowIndex[_index][2] == 0 && this.arrowIndex[_index][0] * this.arrowIndex[_index][1] == 0) ||
-                            (startY == this.gridDimensionY - 1 && this.arrowIndex[currentIndex][2] == 0 && this.arrowIndex[currentIndex][0] * this.arrowIndex[currentIndex][1] == 0))
+                            (startY == this.gridDimensionY - 1 && this.arrowIndex[neighbourIndex][2] == 0 && this.arrowIndex[neighbourIndex][0] * this.arrowIndex[neighbourIndex][1] == 0))
                         {
                             if (this.currentData[startX, this.gridDimensionY - 2].Equals(string.Empty) && this.currentData[startX, this.gridDimensionY - 1].Equals(string.Empty))
                             {
@@ -381,7 +381,7 @@ namespace WhichSide
                                 {
                                     returnValue = "1";
 
-                                    this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : currentIndex);
+                                    this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : neighbourIndex);
 
                                     break;
                                 }
@@ -389,7 +389,7 @@ namespace WhichSide
                                 {
                                     returnValue = maxValue;
 
-                                    this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : currentIndex);
+                                    this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : neighbourIndex);
 
                                     break;
                                 }
@@ -436,7 +436,7 @@ namespace WhichSide
                             {
                                 returnValue = (int.Parse(this.currentData[startX, this.gridDimensionY - 1]) + 1).ToString();
 
-                                this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : currentIndex);
+                                this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : neighbourIndex);
 
                                 break;
                             }
@@ -445,7 +445,7 @@ namespace WhichSide
                             {
                                 returnValue = (int.Parse(this.currentData[startX, this.gridDimensionY - 1]) - 1).ToString();
 
-                                this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : currentIndex);
+                                this.currentIndex = (startY == (this.gridDimensionY - 2) ? _index : neighbourIndex);
 
                                 break;
                             }
@@ -987,7 +987,7 @@ namespace WhichSide
         {
             bool isValid = false;
             int returnValue = 0;
-            List<int> currentValue = new List<int>(), currentIndex = new List<int>();
+            List<int> currentValue = new List<int>(), currentPosition = new List<int>();
 
             // Resets an out-of-range currentIndex, although the scan below always starts from row
             // 0 rather than from it.
@@ -1004,14 +1004,14 @@ namespace WhichSide
             for (int j = 0; j < this.gridDimensionY; j++)
             {
                 currentValue.Clear();
-                currentIndex.Clear();
+                currentPosition.Clear();
 
                 for (int i = 0; i < this.gridDimensionX; i++)
                 {
                     if (!this.currentData[i, j].Equals(string.Empty))
                     {
                         currentValue.Add(int.Parse(this.currentData[i, j]));
-                        currentIndex.Add(i);
+                        currentPosition.Add(i);
                     }
                 }
 
@@ -1027,10 +1027,10 @@ namespace WhichSide
 
                         // IndexOf finds the first match, so duplicate values in a row map to their
                         // first position.
-                        sideSearchIndex1 = currentIndex[currentValue.IndexOf(currentValue[i])];
+                        sideSearchIndex1 = currentPosition[currentValue.IndexOf(currentValue[i])];
                         sideSearchIndex2 = currentValue.Contains(currentValue[i] + 2) ? 
-                            currentIndex[currentValue.IndexOf(currentValue[i] + 2)] :
-                            currentIndex[currentValue.IndexOf(currentValue[i] - 2)];
+                            currentPosition[currentValue.IndexOf(currentValue[i] + 2)] :
+                            currentPosition[currentValue.IndexOf(currentValue[i] - 2)];
 
                         // Order the pair so the in-between loop runs left to right.
                         if (sideSearchIndex2 < sideSearchIndex1)
@@ -1091,8 +1091,8 @@ namespace WhichSide
                 }
             }
 
-            // Column pass runs only when the row pass gave no hint; currentIndex here holds row
-            // positions.
+            // Column pass runs only when the row pass gave no hint; currentPosition here holds
+            // row positions.
             if (!isValid)
             {
                 focus = false;
@@ -1100,14 +1100,14 @@ namespace WhichSide
                 for (int j = 0; j < this.gridDimensionX; j++)
                 {
                     currentValue.Clear();
-                    currentIndex.Clear();
+                    currentPosition.Clear();
 
                     for (int i = 0; i < this.gridDimensionY; i++)
                     {
                         if (!this.currentData[j, i].Equals(string.Empty))
                         {
                             currentValue.Add(int.Parse(this.currentData[j, i]));
-                            currentIndex.Add(i);
+                            currentPosition.Add(i);
                         }
                     }
 
@@ -1119,10 +1119,10 @@ namespace WhichSide
                             returnValue = (currentValue.Contains(currentValue[i] + 2) ? currentValue[i] + 1 :
                                 currentValue[i] - 1);
 
-                            sideSearchIndex1 = currentIndex[currentValue.IndexOf(currentValue[i])];
+                            sideSearchIndex1 = currentPosition[currentValue.IndexOf(currentValue[i])];
                             sideSearchIndex2 = currentValue.Contains(currentValue[i] + 2) ?
-                                currentIndex[currentValue.IndexOf(currentValue[i] + 2)] :
-                                currentIndex[currentValue.IndexOf(currentValue[i] - 2)];
+                                currentPosition[currentValue.IndexOf(currentValue[i] + 2)] :
+                                currentPosition[currentValue.IndexOf(currentValue[i] - 2)];
 
                             if (sideSearchIndex2 < sideSearchIndex1)
                             {
@@ -1179,7 +1179,7 @@ namespace WhichSide
             }
 
             currentValue.Clear();
-            currentIndex.Clear();
+            currentPosition.Clear();
 
             // An empty result means no gap gave a single forced value.
             if (!isValid) return string.Empty;
@@ -1213,8 +1213,6 @@ namespace WhichSide
                     if (valueToUse.Count == 1)
                     {
                         returnValue = valueToUse[0];
-                        // Unqualified currentIndex here is the field, since this method declares
-                        // no local of that name.
                         currentIndex = _index;
                         break;
                     }

@@ -162,7 +162,7 @@ namespace WhichSide
                 return result;
             }
 
-            int i, n, e, w, s, in2;
+            int i, lowerBefore, higherBefore, lowerAfter, higherAfter, value;
             for (int y = 0; y < gridDimensionY; y++)
             {
                 for (int x = 0; x < gridDimensionX; x++)
@@ -171,45 +171,45 @@ namespace WhichSide
                     if (!tempdata[x, y].Equals(string.Empty))
                     {
                         // Every filled cell must be numeric at this point, or int.Parse throws.
-                        in2 = int.Parse(tempdata[x, y]);
-                        // The counters track the cell's value minus one and plus one: e and w
-                        // count them to the left, s and n to the right. For example, a 5 counts
-                        // the 4s and 6s on each side.
-                        e = w = s = n = 0;
+                        value = int.Parse(tempdata[x, y]);
+                        // The counters track the cell's value minus one and plus one: the Before
+                        // pair counts them to the left, the After pair to the right. For example,
+                        // a 5 counts the 4s and 6s on each side.
+                        lowerBefore = higherBefore = lowerAfter = higherAfter = 0;
                         for (int xx = x - 1; xx >= 0; xx--)
                         {
                             // The value-1 neighbour is only searched when it is 1 or more, and the
                             // value+1 neighbour only when it is at most orgDimension. A 1
                             // therefore has no lower neighbour to find.
-                            if (in2 - 1 > 0)
+                            if (value - 1 > 0)
                             {
-                                if (tempdata[xx, y].Equals((in2 - 1).ToString()))
+                                if (tempdata[xx, y].Equals((value - 1).ToString()))
                                 {
-                                    e++;
+                                    lowerBefore++;
                                 }
                             }
-                            if (in2 + 1 <= orgDimension)
+                            if (value + 1 <= orgDimension)
                             {
-                                if (tempdata[xx, y].Equals((in2 + 1).ToString()))
+                                if (tempdata[xx, y].Equals((value + 1).ToString()))
                                 {
-                                    w++;
+                                    higherBefore++;
                                 }
                             }
                         }
                         for (int xx = x + 1; xx < gridDimensionX; xx++)
                         {
-                            if (in2 - 1 > 0)
+                            if (value - 1 > 0)
                             {
-                                if (tempdata[xx, y].Equals((in2 - 1).ToString()))
+                                if (tempdata[xx, y].Equals((value - 1).ToString()))
                                 {
-                                    s++;
+                                    lowerAfter++;
                                 }
                             }
-                            if (in2 + 1 <= orgDimension)
+                            if (value + 1 <= orgDimension)
                             {
-                                if (tempdata[xx, y].Equals((in2 + 1).ToString()))
+                                if (tempdata[xx, y].Equals((value + 1).ToString()))
                                 {
-                                    n++;
+                                    higherAfter++;
                                 }
                             }
                         }
@@ -217,14 +217,14 @@ namespace WhichSide
                         // left. Flag 1 requires exactly one of the two neighbours on that side.
                         if (arrowIndex[i][0] == 0)
                         {
-                            if (e > 0 || w > 0)
+                            if (lowerBefore > 0 || higherBefore > 0)
                             {
                                 result = false;
                             }
                         }
                         else if (arrowIndex[i][0] == 1)
                         {
-                            if (e != 1 && w != 1)
+                            if (lowerBefore != 1 && higherBefore != 1)
                             {
                                 result = false;
                             }
@@ -232,14 +232,14 @@ namespace WhichSide
                         // Likewise with no right arrow, no neighbouring value may lie to the right.
                         if (arrowIndex[i][1] == 0)
                         {
-                            if (s > 0 || n > 0)
+                            if (lowerAfter > 0 || higherAfter > 0)
                             {
                                 result = false;
                             }
                         }
                         else if (arrowIndex[i][1] == 1)
                         {
-                            if (s != 1 && n != 1)
+                            if (lowerAfter != 1 && higherAfter != 1)
                             {
                                 result = false;
                             }
@@ -249,67 +249,67 @@ namespace WhichSide
                             break;
                         }
 
-                        // The same counters are reused for the column, with e and w counting above
-                        // and s and n counting below.
-                        e = w = s = n = 0;
+                        // The same counters are reused for the column, with the Before pair
+                        // counting above and the After pair counting below.
+                        lowerBefore = higherBefore = lowerAfter = higherAfter = 0;
                         for (int yy = y - 1; yy >= 0; yy--)
                         {
-                            if (in2 - 1 > 0)
+                            if (value - 1 > 0)
                             {
-                                if (tempdata[x, yy].Equals((in2 - 1).ToString()))
+                                if (tempdata[x, yy].Equals((value - 1).ToString()))
                                 {
-                                    e++;
+                                    lowerBefore++;
                                 }
                             }
-                            if (in2 + 1 <= orgDimension)
+                            if (value + 1 <= orgDimension)
                             {
-                                if (tempdata[x, yy].Equals((in2 + 1).ToString()))
+                                if (tempdata[x, yy].Equals((value + 1).ToString()))
                                 {
-                                    w++;
+                                    higherBefore++;
                                 }
                             }
                         }
                         for (int yy = y + 1; yy < gridDimensionY; yy++)
                         {
-                            if (in2 - 1 > 0)
+                            if (value - 1 > 0)
                             {
-                                if (tempdata[x, yy].Equals((in2 - 1).ToString()))
+                                if (tempdata[x, yy].Equals((value - 1).ToString()))
                                 {
-                                    s++;
+                                    lowerAfter++;
                                 }
                             }
-                            if (in2 + 1 <= orgDimension)
+                            if (value + 1 <= orgDimension)
                             {
-                                if (tempdata[x, yy].Equals((in2 + 1).ToString()))
+                                if (tempdata[x, yy].Equals((value + 1).ToString()))
                                 {
-                                    n++;
+                                    higherAfter++;
                                 }
                             }
                         }
                         if (arrowIndex[i][2] == 0)
                         {
-                            if (e > 0 || w > 0)
+                            if (lowerBefore > 0 || higherBefore > 0)
                             {
                                 result = false;
                             }
                         }
                         else if (arrowIndex[i][2] == 1)
                         {
-                            if (e != 1 && w != 1)
+                            if (lowerBefore != 1 && higherBefore != 1)
                             {
                                 result = false;
                             }
                         }
                         if (arrowIndex[i][3] == 0)
                         {
-                            if (s > 0 || n > 0)
+                            if (lowerAfter > 0 || higherAfter > 0)
                             {
                                 result = false;
                             }
                         }
                         else if (arrowIndex[i][3] == 1)
                         {
-                            if (s != 1 && n != 1)
+                            if (lowerAfter != 1 && higherAfter != 1)
                             {
                                 result = false;
                             }
@@ -330,8 +330,8 @@ namespace WhichSide
 
         /// <summary>
         /// This is the trial search. Each empty cell is tried with each allowed candidate,
-        /// deductions are run forward, and a contradiction rolls the grid back to the snapshot in
-        /// tmpstr. The result is always passed to the UI thread, even after a cancel.
+        /// deductions are run forward, and a contradiction rolls the grid back to the snapshot.
+        /// The result is always passed to the UI thread, even after a cancel.
         /// </summary>
         void GetUnspecCellValues()
         {
@@ -357,11 +357,11 @@ namespace WhichSide
             }
             else
             {
-                List<string> str = new List<string>();
+                List<string> candidates = new List<string>();
                 // Both sizes come from gridDimensionX, so the snapshot assumes a square grid.
                 // Array.Copy works on the flattened element count.
-                string[,] tmpstr = new string[gridDimensionX, gridDimensionX];
-                Array.Copy(currentData, tmpstr, currentData.Length);
+                string[,] snapshot = new string[gridDimensionX, gridDimensionX];
+                Array.Copy(currentData, snapshot, currentData.Length);
                 string result = string.Empty;
                 List<string> val = new List<string>();
 
@@ -371,24 +371,24 @@ namespace WhichSide
                     {
                         if (currentData[x, y].Equals(string.Empty))
                         {
-                            str = GetValueToUse(x, y);
-                            for (int ct = 0; ct < str.Count; ct++)
+                            candidates = GetValueToUse(x, y);
+                            for (int ct = 0; ct < candidates.Count; ct++)
                             {
                                 // When a candidate conflicts with values already used, that value
                                 // is erased from the cell's row, its column and, if blocks are on,
                                 // its block, freeing those cells for later tries.
-                                if (GetUsedValues(x, y, currentData).Contains(str[ct]))
+                                if (GetUsedValues(x, y, currentData).Contains(candidates[ct]))
                                 {
                                     for (int xt = 0; xt < gridDimensionX; xt++)
                                     {
-                                        if (currentData[xt, y].Equals(str[ct]))
+                                        if (currentData[xt, y].Equals(candidates[ct]))
                                         {
                                             currentData[xt, y] = string.Empty;
                                         }
                                     }
                                     for (int yt = 0; yt < gridDimensionY; yt++)
                                     {
-                                        if (currentData[x, yt].Equals(str[ct]))
+                                        if (currentData[x, yt].Equals(candidates[ct]))
                                         {
                                             currentData[x, yt] = string.Empty;
                                         }
@@ -396,17 +396,17 @@ namespace WhichSide
 
                                     if (blockDivided)
                                     {
-                                        // Here xx is the starting row and yy the starting column
+                                        // Here yy is the starting row and xx the starting column
                                         // of the block that holds (x, y). For example, with a
                                         // block length of 3, cell (4, 7) lies in the block
                                         // starting at row 6, column 3.
-                                        int xx = blockLength * (y / blockLength);
-                                        int yy = blockLength * (x / blockLength);
-                                        for (int yt = xx; yt < xx + blockLength; yt++)
+                                        int yy = blockLength * (y / blockLength);
+                                        int xx = blockLength * (x / blockLength);
+                                        for (int yt = yy; yt < yy + blockLength; yt++)
                                         {
-                                            for (int xt = yy; xt < yy + blockLength; xt++)
+                                            for (int xt = xx; xt < xx + blockLength; xt++)
                                             {
-                                                if (currentData[xt, yt].Equals(str[ct]))
+                                                if (currentData[xt, yt].Equals(candidates[ct]))
                                                 {
                                                     currentData[xt, yt] = string.Empty;
                                                 }
@@ -419,7 +419,7 @@ namespace WhichSide
                                     // Places the trial value, then repeats the deduction rules
                                     // until none fires. A rule result is used only when the cell
                                     // it points to is still empty.
-                                    currentData[x, y] = str[ct];
+                                    currentData[x, y] = candidates[ct];
                                     do
                                     {
                                         // Checked on every pass so that a cancel from the UI
@@ -463,14 +463,14 @@ namespace WhichSide
                                     {
                                         count = GetMonoHit(count);
                                     }
-                                    List<Point> ap = new List<Point>();
+                                    List<Point> emptyCells = new List<Point>();
                                     for (int yt = 0; yt < gridDimensionY; yt++)
                                     {
                                         for (int xt = 0; xt < gridDimensionX; xt++)
                                         {
                                             if (currentData[xt, yt].Equals(string.Empty))
                                             {
-                                                ap.Add(new Point(xt, yt));
+                                                emptyCells.Add(new Point(xt, yt));
                                             }
                                         }
                                     }
@@ -478,10 +478,10 @@ namespace WhichSide
                                     // candidates, the grid has two ways to finish. The first is
                                     // placed, and the pair is recorded in dualPoint for the
                                     // uniqueness message.
-                                    if (ap.Count == 2)
+                                    if (emptyCells.Count == 2)
                                     {
-                                        List<string> pair = GetValueToUse(ap[0].X, ap[0].Y);
-                                        val = GetValueToUse(ap[1].X, ap[1].Y);
+                                        List<string> pair = GetValueToUse(emptyCells[0].X, emptyCells[0].Y);
+                                        val = GetValueToUse(emptyCells[1].X, emptyCells[1].Y);
                                         if (pair.Count == 2 && val.Count == 2)
                                         {
                                             bool res = false;
@@ -494,14 +494,14 @@ namespace WhichSide
                                             }
                                             if (!res)
                                             {
-                                                currentData[ap[0].X, ap[0].Y] = pair[0];
-                                                currentData[ap[1].X, ap[1].Y] = pair[1];
-                                                count += ap.Count;
+                                                currentData[emptyCells[0].X, emptyCells[0].Y] = pair[0];
+                                                currentData[emptyCells[1].X, emptyCells[1].Y] = pair[1];
+                                                count += emptyCells.Count;
                                             }
                                             dualHit = true;
                                             dualPoint.Clear();
-                                            dualPoint.Add(ap[0]);
-                                            dualPoint.Add(ap[1]);
+                                            dualPoint.Add(emptyCells[0]);
+                                            dualPoint.Add(emptyCells[1]);
                                         }
                                     }
 
@@ -523,7 +523,7 @@ namespace WhichSide
                                         }
                                         else
                                         {
-                                            Array.Copy(tmpstr, currentData, tmpstr.Length);
+                                            Array.Copy(snapshot, currentData, snapshot.Length);
                                         }
                                     }
                                 }
@@ -558,7 +558,7 @@ namespace WhichSide
         /// </summary>
         int GetMonoHit(int num)
         {
-            bool res1 = false;
+            bool isFull = false;
             List<string> val = new List<string>();
             for (int y = 0; y < gridDimensionY; y++)
             {
@@ -573,13 +573,13 @@ namespace WhichSide
                             num++;
                             if (num >= (gridDimensionX * gridDimensionY))
                             {
-                                res1 = true;
+                                isFull = true;
                                 break;
                             }
                         }
                     }
                 }
-                if (res1)
+                if (isFull)
                 {
                     break;
                 }
@@ -611,7 +611,7 @@ namespace WhichSide
             }
 
             bool solved = IsAllSolved(currentData);
-            bool solved2 = IsAllSolved(solutionData);
+            bool solutionSolved = IsAllSolved(solutionData);
 
             if (specific)
             {
@@ -701,7 +701,7 @@ namespace WhichSide
                 currentIndex = -1;
                 // Without a stored solution the puzzle is reported unsolvable. With one, an empty
                 // board means no answer was found, and user input means that input is wrong.
-                if (!solved2)
+                if (!solutionSolved)
                 {
                     SetStatusLabel(1, "解答できません！");
                 }
@@ -719,7 +719,7 @@ namespace WhichSide
             }
             else
             {
-                if (solved2)
+                if (solutionSolved)
                 {
                     bool flag = true;
                     for (int y = 0; y < gridDimensionY; y++)
@@ -1123,27 +1123,27 @@ namespace WhichSide
         void SetArrowIndex()
         {
             arrowIndex.Clear();
-            int[] ptr;
+            int[] arrows;
             for (int y = 0; y < gridDimensionY; y++)
             {
                 for (int x = 0; x < gridDimensionX; x++)
                 {
                     int num = currentData[x, y].Equals(string.Empty) ? 0 : int.Parse(currentData[x, y]);
-                    ptr = new int[4];
+                    arrows = new int[4];
                     for (int n = 0; n < gridDimensionX; n++)
                     {
                         if (currentData[n, y].Equals((num - 1).ToString()) || currentData[n, y].Equals((num + 1).ToString()))
                         {
                             if (n < x)
                             {
-                                ptr[0] = 1;
+                                arrows[0] = 1;
                             }
                             else if (n > x)
                             {
-                                ptr[1] = 1;
+                                arrows[1] = 1;
                             }
                         }
-                        if (ptr[0] != 0 && ptr[1] != 0)
+                        if (arrows[0] != 0 && arrows[1] != 0)
                         {
                             break;
                         }
@@ -1159,20 +1159,20 @@ namespace WhichSide
                             {
                                 if (n < y)
                                 {
-                                    ptr[2] = 1;
+                                    arrows[2] = 1;
                                 }
                                 else if (n > y)
                                 {
-                                    ptr[3] = 1;
+                                    arrows[3] = 1;
                                 }
                             }
-                            if (ptr[2] != 0 && ptr[3] != 0)
+                            if (arrows[2] != 0 && arrows[3] != 0)
                             {
                                 break;
                             }
                         }
                     }
-                    arrowIndex.Add(ptr);
+                    arrowIndex.Add(arrows);
                 }
             }
         }

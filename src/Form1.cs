@@ -229,7 +229,7 @@ namespace WhichSide
                 // handler), not to values written by undo/redo or other program paths.
                 if (cvMode == 0)
                 {
-                    bool b = false;
+                    bool isCleared = false;
                     char[] c = textBox[currentIndex].Text.ToCharArray();
                     // Any non-digit clears the cell; clearing it fires this handler again with
                     // empty text, which passes all checks.
@@ -240,40 +240,40 @@ namespace WhichSide
                             CustomMessageBox.Show(this, string.Format("値が不適切です。半角数字(1～{0})を入力して下さい", gridDimensionX), "",
                                                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             textBox[currentIndex].Text = "";
-                            b = true;
+                            isCleared = true;
                             break;
                         }
                     }
 
-                    int prev = 0;
+                    int enteredValue = 0;
                     bool isX = false, isY = false, isB = false;
                     if (!textBox[currentIndex].Text.Equals(String.Empty))
                     {
-                        prev = Int32.Parse(textBox[currentIndex].Text);
+                        enteredValue = Int32.Parse(textBox[currentIndex].Text);
 
                         // A digit string such as "0" or "12" on a 9-wide grid passes the digit
                         // check but falls outside 1 to gridDimensionX, so it is cleared here.
-                        if (prev <= 0 || prev > gridDimensionX)
+                        if (enteredValue <= 0 || enteredValue > gridDimensionX)
                         {
                             CustomMessageBox.Show(this, string.Format("値が不適切です。1～{0} を入力して下さい", gridDimensionX), "",
                                                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             textBox[currentIndex].Text = "";
-                            b = true;
+                            isCleared = true;
                         }
 
                         // The row, column and block sets are read from currentData before the new
                         // value is written at the step below, so the cell does not conflict with
                         // itself.
-                        if (GetUsedValuesX(xIndex, yIndex, currentData).Contains(prev.ToString()))
+                        if (GetUsedValuesX(xIndex, yIndex, currentData).Contains(enteredValue.ToString()))
                             isX = true;
-                        if (GetUsedValuesY(xIndex, yIndex, currentData).Contains(prev.ToString()))
+                        if (GetUsedValuesY(xIndex, yIndex, currentData).Contains(enteredValue.ToString()))
                             isY = true;
-                        if (blockDivided && GetUsedValuesB(xIndex, yIndex, currentData).Contains(prev.ToString()))
+                        if (blockDivided && GetUsedValuesB(xIndex, yIndex, currentData).Contains(enteredValue.ToString()))
                             isB = true;
                     }
                     // Out-of-range input returns here after the duplicate flags were set, so only
                     // one warning is shown.
-                    if (b)
+                    if (isCleared)
                         return;
 
                     string msg = string.Empty;
@@ -290,7 +290,7 @@ namespace WhichSide
                     if (isX & isY & isB) msg = sX + ", " + sY + ", " + sB;
                     if (!msg.Equals(String.Empty))
                     {
-                        CustomMessageBox.Show(this, string.Format("{0} は同じ{1}にあります！", prev, msg), "",
+                        CustomMessageBox.Show(this, string.Format("{0} は同じ{1}にあります！", enteredValue, msg), "",
                                                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         textBox[currentIndex].Text = "";
                         return;
@@ -307,7 +307,7 @@ namespace WhichSide
                                             : Int32.Parse(currentData[xIndex, yIndex]));
             currentData[xIndex, yIndex] = textBox[currentIndex].Text;
 
-            bool notSolved = true;
+            bool isAllFilled = true;
             if (placeMode == 3 || placeMode == 4) // when puzzle solve mode
             {
                 // Check if puzzle has been filled all the places
@@ -318,18 +318,18 @@ namespace WhichSide
                     {
                         if (textBox[i].Text.Equals(String.Empty))
                         {
-                            notSolved = false;
+                            isAllFilled = false;
                             if (r > 0)
                                 break;
                         }
                         else
                             r++;
-                        if (!notSolved)
+                        if (!isAllFilled)
                             break;
                     }
                 }
 
-                if (placeMode == 3 && notSolved)
+                if (placeMode == 3 && isAllFilled)
                 {
                     if (timer1.Enabled)
                         EnableTimer(false);
@@ -369,7 +369,7 @@ namespace WhichSide
                 // Puts the praise text up only while the grid is still incomplete and the new
                 // player value matches the stored solution; any other keyed edit clears the status
                 // text.
-                if (placeMode == 3 && !notSolved && foreColor[currentIndex] == 1 &&
+                if (placeMode == 3 && !isAllFilled && foreColor[currentIndex] == 1 &&
                     currentData[xIndex, yIndex].Equals(solutionData[xIndex, yIndex]))
                     SetStatusLabel(1, "Good job!");
                 else if (!toolStripStatusLabel1.Text.Equals(String.Empty))
@@ -522,7 +522,7 @@ namespace WhichSide
         // KeyDown Event for TextBox on PictureBox
         private void textBox_KeyDown(object sender, KeyEventArgs e)
         {
-            int prevIndex = currentIndex;
+            int nextIndex = currentIndex;
             int xIndex = currentIndex % gridDimensionX;
             int yIndex = currentIndex / gridDimensionX;
 
@@ -536,11 +536,11 @@ namespace WhichSide
                 if (e.KeyCode.Equals(Keys.Right))
                 {
                     if (xIndex < gridDimensionX - 1)
-                        prevIndex = prevIndex + 1;
+                        nextIndex = nextIndex + 1;
                     else
                     {
                         if (yIndex < gridDimensionY - 1)
-                            prevIndex = (yIndex + 1) * gridDimensionX;
+                            nextIndex = (yIndex + 1) * gridDimensionX;
                         else
                             return;
                     }
@@ -548,11 +548,11 @@ namespace WhichSide
                 else if (e.KeyCode.Equals(Keys.Left))
                 {
                     if (xIndex > 0)
-                        prevIndex = prevIndex - 1;
+                        nextIndex = nextIndex - 1;
                     else
                     {
                         if (yIndex > 0)
-                            prevIndex = (gridDimensionX - 1) + (yIndex - 1) * gridDimensionX;
+                            nextIndex = (gridDimensionX - 1) + (yIndex - 1) * gridDimensionX;
                         else
                             return;
                     }
@@ -560,14 +560,14 @@ namespace WhichSide
                 else if (e.KeyCode.Equals(Keys.Up))
                 {
                     if (yIndex > 0)
-                        prevIndex = xIndex + (yIndex - 1) * gridDimensionX;
+                        nextIndex = xIndex + (yIndex - 1) * gridDimensionX;
                     else
                         return;
                 }
                 else if (e.KeyCode.Equals(Keys.Down))
                 {
                     if (yIndex < gridDimensionY - 1)
-                        prevIndex = xIndex + (yIndex + 1) * gridDimensionX;
+                        nextIndex = xIndex + (yIndex + 1) * gridDimensionX;
                     else
                         return;
                 }
@@ -575,7 +575,7 @@ namespace WhichSide
                 if (placeMode >= 0)
                 {
                     SelectTextBox(currentIndex, false);
-                    SelectTextBox(prevIndex, true);
+                    SelectTextBox(nextIndex, true);
                     // currentIndex already refers to the new cell here, assuming SelectTextBox
                     // updates it; the hint button (8) is enabled only on an empty cell.
                     if (placeMode == 3 || placeMode == 4)
