@@ -530,7 +530,7 @@ namespace WhichSide
 
                                 // Only value + 1 fits; unless value - 1 is 1, it is also required
                                 // that 1 does not fit here and 2 does not fit column 0.
-                                if (!isValue1 && isValue2)
+                                else if (!isValue1 && isValue2)
                                 {
                                     if ((value - 1) != 1)
                                     {
@@ -662,7 +662,7 @@ namespace WhichSide
                                     }
                                 }
 
-                                if (!isValue1 && isValue2)
+                                else if (!isValue1 && isValue2)
                                 {
                                     if ((value - 1) != 1)
                                     {
@@ -788,7 +788,7 @@ namespace WhichSide
                                     }
                                 }
 
-                                if (!isValue1 && isValue2)
+                                else if (!isValue1 && isValue2)
                                 {
                                     if ((value - 1) != 1)
                                     {
@@ -914,7 +914,7 @@ namespace WhichSide
                                     }
                                 }
 
-                                if (!isValue1 && isValue2)
+                                else if (!isValue1 && isValue2)
                                 {
                                     if ((value - 1) != 1)
                                     {

@@ -152,8 +152,10 @@ namespace WhichSide.Tests
         }
 
         // A rule gives the answer's value or nothing: rule 5 beside a 2 (or, mirrored, n - 1) at the edge only
-        // when the pair's other cell tells 3 and 4 from 1 and 3, and rule 6 goes past the first empty cell of a row
+        // when the pair's other cell tells 3 and 4 from 1 and 3, rule 2 beside a 2 in the second cell hints no 3 where
+        // 1 belongs, and rule 6 goes past the first empty cell of a row
         [Theory]
+        [InlineData(2, "02000", "32145", false)]
         [InlineData(5, "02000", "12345", false)]
         [InlineData(5, "0000054", "1237654", false)]
         [InlineData(5, "04200", "34215", true)]
